@@ -1,0 +1,10 @@
+namespace AtomicExt.Api
+{
+    public static class RotateAPI
+    {
+        /// <summary>
+        /// Rotation has only a direction key here.
+        /// </summary>
+        public const string RotateDirection = nameof(RotateDirection);
+    }
+}

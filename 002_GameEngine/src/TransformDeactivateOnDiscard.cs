@@ -1,0 +1,23 @@
+using System;
+using Atomic.Behaviours;
+using UnityEngine;
+using Atomic.Extensions;
+
+namespace Game.Engine
+{
+    /// <summary>
+    /// Hides the object when the effect is discarded; Apply only stores the Transform for that.
+    /// </summary>
+    [Serializable]
+    public sealed class TransformDeactivateOnDiscard : IEffect
+    {
+        private Transform _transform;
+
+        public void Apply(AtomicBehaviour obj)
+        {
+            _transform = obj.Get<Transform>("Transform");
+        }
+
+        public void Discard(AtomicBehaviour obj) => _transform.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace PhysicEngine
+{
+    public class Teleporter : MonoBehaviour
+    {
+        public Teleporter TeleportTo;
+        
+        public UnityEngine.Events.UnityAction<SimpleCharacterPhysicMotorConnector> OnCharacterTeleport;
+
+        public bool isBeingTeleportedTo { get; set; }
+
+        void OnTriggerEnter(Collider other)
+        {
+            if (!isBeingTeleportedTo)
+            {
+                SimpleCharacterPhysicMotorConnector character = other.GetComponent<SimpleCharacterPhysicMotorConnector>();
+
+                if (character)
+                {
+                    character.Motor.SetPositionAndRotation(TeleportTo.transform.position, TeleportTo.transform.rotation, true);
+
+                    if (OnCharacterTeleport != null)
+                    {
+                        OnCharacterTeleport(character);
+                    }
+
+                    // Marks the destination so the character's arrival there is ignored instead of
+                    // teleporting it straight back.
+                    TeleportTo.isBeingTeleportedTo = true;
+                }
+            }
+
+            // Cleared on every enter, so only the first enter after an arrival is skipped.
+            isBeingTeleportedTo = false;
+        }
+
+    }
+}
