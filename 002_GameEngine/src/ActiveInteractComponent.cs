@@ -4,7 +4,7 @@ using Atomic.Elements;
 using Atomic.Extensions;
 using AtomicExt.Expression;
 using Plugins.SystemExt;
-using GameEngine;
+using Game.Engine;
 using UnityEngine;
 
 namespace Game.Engine

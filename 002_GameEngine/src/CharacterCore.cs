@@ -3,7 +3,7 @@ using Atomic.Behaviours;
 using Atomic.Extensions;
 using Atomic.Objects;
 using AtomicExt.Components;
-using GameEngine;
+using Game.Engine;
 using UnityEngine;
 
 namespace Game.Engine

@@ -1,7 +1,7 @@
 using System;
 using Atomic.Elements;
 using AtomicExt.Expression;
-using GameEngine;
+using Game.Engine;
 
 namespace Game.Engine
 {

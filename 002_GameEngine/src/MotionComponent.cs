@@ -2,7 +2,7 @@ using System;
 using Atomic.Behaviours;
 using Atomic.Elements;
 using Plugins.SystemExt;
-using GameEngine;
+using Game.Engine;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -2,7 +2,7 @@ using System;
 using Atomic.Elements;
 using AtomicExt.Expression;
 using Plugins.SystemExt;
-using GameEngine;
+using Game.Engine;
 using UnityEngine;
 
 namespace Game.Engine

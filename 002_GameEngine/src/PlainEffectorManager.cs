@@ -1,5 +1,6 @@
 using Atomic.Behaviours;
 using Atomic.Elements;
+using Atomic.Objects;
 using UnityEngine;
 using UnityEngine.Serialization;
 

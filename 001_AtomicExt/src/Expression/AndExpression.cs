@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Atomic.Elements;
-using GameEngine;
+using Game.Engine;
 
 namespace AtomicExt.Expression
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Atomic.Elements;
-using GameEngine;
+using Game.Engine;
 using UnityEngine;
 
 namespace AtomicExt.Expression

@@ -1,3 +1,4 @@
+using Plugins.PhysicEngine;
 using UnityEngine;
 
 namespace PhysicEngine
@@ -6,7 +7,7 @@ namespace PhysicEngine
     {
         public Teleporter TeleportTo;
         
-        public UnityEngine.Events.UnityAction<SimpleCharacterPhysicMotorConnector> OnCharacterTeleport;
+        public UnityEngine.Events.UnityAction<AtomicCharacter> OnCharacterTeleport;
 
         public bool isBeingTeleportedTo { get; set; }
 
@@ -14,7 +15,7 @@ namespace PhysicEngine
         {
             if (!isBeingTeleportedTo)
             {
-                SimpleCharacterPhysicMotorConnector character = other.GetComponent<SimpleCharacterPhysicMotorConnector>();
+                AtomicCharacter character = other.GetComponent<AtomicCharacter>();
 
                 if (character)
                 {

@@ -23,6 +23,8 @@ namespace Plugins.PhysicEngine
         [Get("PhysicMotor", false)]
         private PhysicMotor _physicMotor;
 
+        public PhysicMotor Motor => _physicMotor;
+
         [Section]
         public AtomicCharacterInput input;
         

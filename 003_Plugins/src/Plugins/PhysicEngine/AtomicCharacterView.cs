@@ -5,7 +5,7 @@ using AtomicExt.Expression;
 using Atomic.Behaviours;
 using Atomic.Objects;
 using Atomic.Elements;
-using GameEngine;
+using Game.Engine;
 using UnityEngine;
 
 namespace Plugins.PhysicEngine

@@ -3,7 +3,7 @@ using Atomic.Behaviours;
 using Atomic.Elements;
 using Atomic.Extensions;
 using AtomicExt.Expression;
-using GameEngine;
+using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;
 

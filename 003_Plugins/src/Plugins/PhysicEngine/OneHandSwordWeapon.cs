@@ -38,7 +38,7 @@ namespace Plugins.PhysicEngine
         {
             base.Compose();
             _damageHitCapsuleAction = new DamageHitCapsuleAction();
-            _damageHitCapsuleAction.Compose(DamageHitMode.Rigidbody, 
+            _damageHitCapsuleAction.Compose(DamageHitMode.All, 
                 hitStartPoint, hitEndPoint, weaponConfig.hitRadius.AsValue(),
                 weaponConfig.hitDamage.AsValue());
             

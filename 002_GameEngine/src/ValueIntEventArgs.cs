@@ -1,0 +1,9 @@
+using System;
+
+namespace Game.Engine
+{
+    public sealed class ValueIntEventArgs : EventArgs
+    {
+        public int ValueInt { get; set; }
+    }
+}

@@ -1,0 +1,91 @@
+// Replaces the outside Atomic framework: an atomic object that runs added logics when its owner ticks it.
+using System.Collections.Generic;
+using Atomic.Objects;
+
+namespace Atomic.Behaviours
+{
+    /// <summary>
+    /// Has no engine messages of its own: subclasses call Enable, Disable and the On*Update methods from theirs.
+    /// Logics may be added or removed while they are being ticked; a logic removed during a tick is not run
+    /// after its removal, one added during a tick first runs on the next.
+    /// </summary>
+    public class AtomicBehaviour : AtomicObject
+    {
+        private readonly List<ILogic> logics = new List<ILogic>();
+        private bool isEnabled;
+
+        public void AddLogic(ILogic logic)
+        {
+            logics.Add(logic);
+            if (isEnabled && logic is IEnable enableLogic)
+            {
+                enableLogic.Enable();
+            }
+        }
+
+        public void RemoveLogic(ILogic logic)
+        {
+            if (logics.Remove(logic) && isEnabled && logic is IDisable disableLogic)
+            {
+                disableLogic.Disable();
+            }
+        }
+
+        public void Enable()
+        {
+            isEnabled = true;
+            foreach (var logic in logics.ToArray())
+            {
+                if (logic is IEnable enableLogic && logics.Contains(logic))
+                {
+                    enableLogic.Enable();
+                }
+            }
+        }
+
+        public void Disable()
+        {
+            isEnabled = false;
+            foreach (var logic in logics.ToArray())
+            {
+                if (logic is IDisable disableLogic && logics.Contains(logic))
+                {
+                    disableLogic.Disable();
+                }
+            }
+        }
+
+        public void OnUpdate(float deltaTime)
+        {
+            foreach (var logic in logics.ToArray())
+            {
+                if (logic is IUpdate updateLogic && logics.Contains(logic))
+                {
+                    updateLogic.OnUpdate(deltaTime);
+                }
+            }
+        }
+
+        public void OnFixedUpdate(float deltaTime)
+        {
+            foreach (var logic in logics.ToArray())
+            {
+                if (logic is IFixedUpdate fixedUpdateLogic && logics.Contains(logic))
+                {
+                    fixedUpdateLogic.OnFixedUpdate(deltaTime);
+                }
+            }
+        }
+
+        public void OnLateUpdate(float deltaTime)
+        {
+            foreach (var logic in logics.ToArray())
+            {
+                if (logic is ILateUpdate lateUpdateLogic && logics.Contains(logic))
+                {
+                    lateUpdateLogic.OnLateUpdate(deltaTime);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: LayerMask, a bit per layer (GameObject.layer), convertible to and from int.
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        private int m_Mask;
+
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask.m_Mask;
+        }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            return new LayerMask { m_Mask = intVal };
+        }
+    }
+}
