@@ -1,4 +1,5 @@
 using Game.Engine;
+using Plugins.PhysicEngine;
 using Plugins.SystemExt;
 using UnityEngine;
 
@@ -46,6 +47,26 @@ public static class Level
         var character = player.AddComponent<Character>();
         character.GetComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         Host.Set(character, "config", config ? config : ScriptableObject.CreateInstance<CharacterConfig>());
+        Host.Set(character, "anim.animator", player.AddComponent<Animator>());
+        Host.Set(character, "anim.animatorDispatcher", player.AddComponent<AnimatorDispatcher>());
+        player.SetActive(true);
+        return character;
+    }
+
+    /// <summary>
+    /// The physics-motor character standing at the position (its feet): its capsule, motor, animator and animation event
+    /// dispatcher.
+    /// </summary>
+    public static AtomicCharacter AtomicPlayer(Vector3 position)
+    {
+        var player = new GameObject("AtomicCharacter");
+        player.SetActive(false);
+        player.transform.position = position;
+        var character = player.AddComponent<AtomicCharacter>();
+        var capsule = player.GetComponent<CapsuleCollider>();
+        capsule.radius = 0.5f;
+        capsule.height = 2f;
+        capsule.center = new Vector3(0f, 1f, 0f);
         Host.Set(character, "anim.animator", player.AddComponent<Animator>());
         Host.Set(character, "anim.animatorDispatcher", player.AddComponent<AnimatorDispatcher>());
         player.SetActive(true);
