@@ -53,6 +53,7 @@ namespace Game.Engine
             });
 
             moveComponent.Compose();
+            moveComponent.baseSpeed.Value = config.baseSpeed;
             rotateComponent.Let(it =>
             {
                 it.Compose(transformComponent.transform);
