@@ -66,9 +66,7 @@ namespace Game.Engine
         /// </summary>
         public bool TryGetInteractObjectEnum(out InteractObjectEnum interactObjectEnum)
         {
-            // This tests the variable holder, not the object it holds, so a holder with a null
-            // Value still reaches the lookup below.
-            if (interactedObject != null)
+            if (interactedObject.Value)
             {
                 var enumValue = interactedObject.Value.GetValue<InteractObjectEnum>("PassiveInteractObject");
                 interactObjectEnum = enumValue.Value;
