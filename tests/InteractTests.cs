@@ -115,10 +115,11 @@ internal static class InteractScene
         return character;
     }
 
-    public static PassiveInteract Passive(Vector3 position, InteractObjectEnum kind)
+    public static PassiveInteract Passive(Vector3 position, InteractObjectEnum kind, Transform parent = null)
     {
         var go = new GameObject(kind.ToString());
         go.SetActive(false);
+        go.transform.SetParent(parent);
         go.transform.position = position;
         go.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 0.2f);
         var passive = go.AddComponent<PassiveInteract>();
