@@ -1,0 +1,45 @@
+using Atomic.Extensions;
+using Game.Engine;
+using UnityEngine;
+using Xunit;
+
+public class EffectHostTests : EffectSceneTest
+{
+    [Fact]
+    public void PlainHostAppliesTicksReappliesAndDiscardsItsEffect()
+    {
+        var host = Plain(Make<TransformMoveOffsetEffect>("offsetB", new Vector3(0f, 0f, 2f), "moveSpeed", 2f));
+        EngineHost.Seconds(0.5f);
+        Assert.InRange(host.transform.position.z, 0.8f, 1.1f);
+
+        host.InvokeAction("EffectManagerApplyAction");
+        Assert.Equal(0f, host.transform.position.z);
+        EngineHost.Seconds(0.5f);
+        Assert.InRange(host.transform.position.z, 0.8f, 1.1f);
+
+        host.enabled = false;
+        Assert.Equal(0f, host.transform.position.z);
+    }
+
+    [Fact]
+    public void CompletedCompositeIsDiscardedAndDestroyedThenReappliedOnEnable()
+    {
+        var door = new GameObject("Door");
+        var go = new GameObject("Manager");
+        go.SetActive(false);
+        var host = go.AddComponent<CompositePrefabEffectManager>();
+        Host.Set(host, "transformTarget", door.transform);
+        Host.Set(host, "effectPrefab", Composite(Make<TransformRotateAngleLimitEffect>("rotateSpeed", 180f)));
+        go.SetActive(true);
+        Assert.Equal(1, door.transform.childCount);
+
+        EngineHost.Seconds(1f);
+        Assert.Equal(0, door.transform.childCount);
+        Assert.InRange(door.transform.eulerAngles.y, 86f, 90.5f);
+
+        host.enabled = false;
+        host.enabled = true;
+        EngineHost.Seconds(1f);
+        Assert.InRange(door.transform.eulerAngles.y, 176f, 180.5f);
+    }
+}

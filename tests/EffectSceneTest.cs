@@ -1,0 +1,58 @@
+using Game.Engine;
+using UnityEngine;
+
+/// <summary>
+/// Scene pieces the effect tests share: effects with their serialized fields, their hosts and givers.
+/// </summary>
+public abstract class EffectSceneTest : SceneTest
+{
+    /// <summary>A serialized object with the given field, value pairs.</summary>
+    protected static T Make<T>(params object[] fields) where T : new()
+    {
+        var made = new T();
+        for (int i = 0; i < fields.Length; i += 2)
+        {
+            Host.Set(made, (string)fields[i], fields[i + 1]);
+        }
+
+        return made;
+    }
+
+    /// <summary>A host that applies the effect to its target (itself unless given) when it is enabled.</summary>
+    protected static PlainEffectorManager Plain(IEffect effect, GameObject go = null, Transform target = null)
+    {
+        go ??= new GameObject("Host");
+        go.SetActive(false);
+        var host = go.AddComponent<PlainEffectorManager>();
+        Host.Set(host, "transformTarget", target ? target : go.transform);
+        Host.Set(host, "activateEffectOnStart", true);
+        Host.Set(host, "effect", effect);
+        go.SetActive(true);
+        return host;
+    }
+
+    /// <summary>A composite effect prefab holding the effects.</summary>
+    protected static CompositeEffect Composite(params IEffect[] effects)
+    {
+        var composite = EngineHost.Prefab("Composite").AddComponent<CompositeEffect>();
+        Host.Set(composite, "effects", effects);
+        return composite;
+    }
+
+    /// <summary>An inactive trigger box holding T; the caller sets its fields and activates it.</summary>
+    protected static T Trigger<T>(Vector3 position) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return go.AddComponent<T>();
+    }
+
+    protected static Character Player(Vector3 position)
+    {
+        Level.Floor();
+        Level.Sounds();
+        return Level.Player(position);
+    }
+}
