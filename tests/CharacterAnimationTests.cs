@@ -1,0 +1,77 @@
+using Atomic.Elements;
+using Atomic.Extensions;
+using AtomicExt.Components;
+using Game.Engine;
+using Plugins.SystemExt;
+using UnityEngine;
+using Xunit;
+
+public class CharacterAnimationTests : SceneTest
+{
+    [Fact]
+    public void AnimatorFollowsSpeedGroundingDamageAndDeath()
+    {
+        Level.Floor();
+        Level.Sounds();
+        Character character = Level.Player(Vector3.zero);
+        var animator = character.GetComponent<Animator>();
+
+        character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
+        EngineHost.Seconds(0.2f);
+        Assert.True(animator.GetBool(Animator.StringToHash("IsMoving")));
+        Assert.Equal(3.5f, animator.GetFloat(Animator.StringToHash("MoveSpeed")));
+        Assert.True(animator.GetBool(Animator.StringToHash("IsGrounded")));
+
+        character.InvokeAction("JumpAction");
+        EngineHost.Seconds(0.2f);
+        Assert.False(animator.GetBool(Animator.StringToHash("IsGrounded")));
+
+        character.InvokeAction("TakeDamageAction", new TakeDamageArgs(30));
+        Assert.True(animator.GetBool(Animator.StringToHash("TakeDamageTrigger")));
+        Assert.False(animator.GetBool(Animator.StringToHash("IsDeath")));
+
+        character.InvokeAction("TakeDamageAction", new TakeDamageArgs(70));
+        EngineHost.Frame();
+        Assert.True(animator.GetBool(Animator.StringToHash("IsDeath")));
+    }
+
+    [Fact]
+    public void AnimationBeginAndEndEventsBlockAndReleaseTheCharacter()
+    {
+        Level.Floor();
+        Level.Sounds();
+        Character character = Level.Player(Vector3.zero);
+        var dispatcher = character.GetComponent<AnimatorDispatcher>();
+
+        dispatcher.AnimatorEvent("IsAnimationBegin");
+        Assert.True(character.core.blockingComponent.IsBlocked.Value);
+        dispatcher.AnimatorEvent("IsAnimationEnd");
+        Assert.False(character.core.blockingComponent.IsBlocked.Value);
+    }
+
+    [Fact]
+    public void PushInteractionHappensAtTheAnimationTrigger()
+    {
+        Level.Floor();
+        Level.Sounds();
+        Character character = Level.Player(Vector3.zero);
+        var wall = new GameObject("Wall");
+        wall.SetActive(false);
+        wall.transform.position = new Vector3(0f, 0.5f, 1.2f);
+        wall.AddComponent<BoxCollider>();
+        var passive = wall.AddComponent<PassiveInteract>();
+        Host.Set(passive, "passiveInteractComponent.interactObjectEnum", new AtomicValue<InteractObjectEnum>(InteractObjectEnum.InteractPushWall));
+        wall.SetActive(true);
+        object pushedBy = null;
+        passive.OnPassiveInteract += (sender, data) => pushedBy = data.target;
+        EngineHost.Frame();
+
+        character.InvokeAction("ActiveInteractAction");
+        Assert.True(character.GetComponent<Animator>().GetBool(Animator.StringToHash("PushTrigger")));
+        Assert.Null(pushedBy);
+
+        character.GetComponent<AnimatorDispatcher>().AnimatorEvent("IsAnimationTrigger");
+        Assert.Same(character, pushedBy);
+        Assert.NotNull(CharacterSoundTests.Playing("characterPush"));
+    }
+}
