@@ -80,4 +80,22 @@ public class PlayerCharacterTests : SceneTest
 
         Assert.InRange(top, 1.2f, 1.5f);
     }
+
+    [Fact]
+    public void StandingCharacterRidesItsMovingFloor()
+    {
+        BoxCollider floor = Level.Floor(0f, 4f);
+        Level.Sounds();
+        Character character = Level.Player(Vector3.zero);
+        EngineHost.Frame();
+
+        for (int frame = 0; frame < 50; frame++)
+        {
+            floor.transform.position += new Vector3(0.04f, 0f, 0f);
+            EngineHost.Frame();
+        }
+
+        Assert.Equal(floor.transform.position.x, character.transform.position.x, 1);
+        Assert.Equal(0f, character.transform.position.y, 2);
+    }
 }
