@@ -65,7 +65,6 @@ namespace AtomicExt.Components
                 if (health.IsAlive())
                 {
                     health.SetZero();
-                    deathEvent?.Invoke();
                 }
             });
 
