@@ -32,6 +32,7 @@ namespace Plugins.PhysicEngine
             transformComponent.Compose(_physicMotor.transform);
             lifeComponent.Compose();
             groundComponent.Compose();
+            groundComponent.deathMaterialEvent.Subscribe(lifeComponent.deathAction.Invoke);
             velocityComponent.Compose(_physicMotor);
             // Rotation shares the velocity gravity value, so both use the same gravity.
             rotationComponent.Compose(_physicMotor, velocityComponent.gravity);
