@@ -64,6 +64,124 @@ public class MechanismTests : SceneTest
         Assert.Equal(new[] { "onActivateMechanism", "onDeactivateMechanism" }, events);
     }
 
+    [Fact]
+    public void ToggledSlidingDoorMovesOpenAndClosed()
+    {
+        DoorMoveMechanism door = SlidingDoor(1f);
+        var events = Record(door, "onOpened", "onClosed");
+
+        door.ActivateMechanism();
+        EngineHost.Seconds(0.5f);
+        Assert.InRange(door.transform.position.y, 0.4f, 0.6f);
+        EngineHost.Seconds(0.6f);
+        Assert.Equal(1f, door.transform.position.y);
+
+        door.DeactivateMechanism();
+        EngineHost.Seconds(1.1f);
+        Assert.Equal(0f, door.transform.position.y);
+        Assert.Equal(new[] { "onOpened", "onClosed" }, events);
+    }
+
+    [Fact]
+    public void SlidingDoorToggledMidwayGoesBackAndSnapsToItsClosedAngles()
+    {
+        DoorMoveMechanism door = SlidingDoor(1f);
+        Host.Set(door, "doorMoveComponent.rotateEnabled.value", true);
+        var events = Record(door, "onOpened", "onClosed");
+
+        door.ActivateMechanism();
+        EngineHost.Seconds(0.5f);
+        Assert.NotEqual(Quaternion.identity, door.transform.rotation);
+        door.ActivateMechanism();
+        EngineHost.Seconds(0.6f);
+
+        Assert.Equal(new[] { "onClosed" }, events);
+        Assert.Equal(0f, door.transform.position.y);
+        Assert.Equal(Quaternion.identity, door.transform.rotation);
+    }
+
+    [Fact]
+    public void ToggledSwingingDoorTurnsToItsOpenedAndClosedAngles()
+    {
+        var go = new GameObject("Door");
+        go.SetActive(false);
+        var door = go.AddComponent<DoorRotateMechanism>();
+        Host.Set(door, "target", go.transform);
+        Host.Set(door, "doorRotateComponent.rotateSpeed.value", 90f);
+        go.SetActive(true);
+        var swing = Host.Get<DoorRotateComponent>(door, "doorRotateComponent");
+        var events = new List<string>();
+        swing.openedEvent.Subscribe(() => events.Add("opened"));
+        swing.closedEvent.Subscribe(() => events.Add("closed"));
+
+        door.ActivateMechanism();
+        EngineHost.Seconds(0.5f);
+        Assert.InRange(go.transform.eulerAngles.y, 40f, 50f);
+        door.ActivateMechanism();
+        EngineHost.Seconds(0.6f);
+        Assert.Equal(new[] { "closed" }, events);
+
+        door.DeactivateMechanism();
+        EngineHost.Seconds(1.1f);
+        Assert.Equal(90f, go.transform.eulerAngles.y, 3);
+        Assert.Equal(new[] { "closed", "opened" }, events);
+        Assert.True(swing.IsOpened.Value);
+    }
+
+    [Fact]
+    public void LeverPushedByTheCharacterMovesAndReportsItsState()
+    {
+        Character character = InteractScene.Player();
+        PassiveInteract handle = InteractScene.Passive(new Vector3(0f, 1f, 0.8f), InteractObjectEnum.InteractPushWall);
+        SwitchPushButtonMechanism lever = Lever();
+        Host.Get<UnityEvent<PassiveInteractData>>(handle, "onPassiveInteract").AddListener(_ => lever.ActivateMechanism());
+        var events = Record(lever, "onStateOn", "onStateOff");
+        EngineHost.Frames(3);
+
+        for (int i = 0; i < 2; i++)
+        {
+            InteractScene.Press(KeyCode.E);
+            InteractScene.Clip(character, "IsAnimationBegin", "IsAnimationTrigger", "IsAnimationEnd");
+            EngineHost.Seconds(0.6f);
+            Assert.Equal(i == 0 ? 0.5f : 0f, Host.Get<Transform>(lever, "pushTarget").localPosition.y, 2);
+        }
+
+        Assert.Equal(new[] { "onStateOn", "onStateOff" }, events);
+    }
+
+    [Fact]
+    public void LeverIgnoresPushesWhileItMoves()
+    {
+        SwitchPushButtonMechanism lever = Lever();
+        var events = Record(lever, "onStateOn", "onStateOff");
+
+        lever.ActivateMechanism();
+        EngineHost.Seconds(0.2f);
+        lever.DeactivateMechanism();
+        EngineHost.Seconds(1f);
+
+        Assert.Equal(new[] { "onStateOn" }, events);
+        Assert.Equal(0.5f, Host.Get<Transform>(lever, "pushTarget").localPosition.y, 2);
+    }
+
+    private static SwitchPushButtonMechanism Lever()
+    {
+        var go = new GameObject("Lever");
+        go.SetActive(false);
+        go.transform.position = new Vector3(-10f, 0f, 0f);
+        var lever = go.AddComponent<SwitchPushButtonMechanism>();
+        foreach ((string field, float y) in new[] { ("pushTarget", 0f), ("pushPointOff", 0f), ("pushPointOn", 0.5f) })
+        {
+            var point = new GameObject(field).transform;
+            point.SetParent(go.transform);
+            point.localPosition = new Vector3(0f, y, 0f);
+            Host.Set(lever, field, point);
+        }
+
+        go.SetActive(true);
+        return lever;
+    }
+
     private static DoorMoveMechanism SlidingDoor(float openedHeight)
     {
         var closed = new GameObject("Closed").transform;
