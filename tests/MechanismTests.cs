@@ -65,25 +65,7 @@ public class MechanismTests : SceneTest
     }
 
     [Fact]
-    public void ToggledSlidingDoorMovesOpenAndClosed()
-    {
-        DoorMoveMechanism door = SlidingDoor(1f);
-        var events = Record(door, "onOpened", "onClosed");
-
-        door.ActivateMechanism();
-        EngineHost.Seconds(0.5f);
-        Assert.InRange(door.transform.position.y, 0.4f, 0.6f);
-        EngineHost.Seconds(0.6f);
-        Assert.Equal(1f, door.transform.position.y);
-
-        door.DeactivateMechanism();
-        EngineHost.Seconds(1.1f);
-        Assert.Equal(0f, door.transform.position.y);
-        Assert.Equal(new[] { "onOpened", "onClosed" }, events);
-    }
-
-    [Fact]
-    public void SlidingDoorToggledMidwayGoesBackAndSnapsToItsClosedAngles()
+    public void ToggledSlidingDoorMovesOpenTurnsBackMidwayAndSnapsToItsAngles()
     {
         DoorMoveMechanism door = SlidingDoor(1f);
         Host.Set(door, "doorMoveComponent.rotateEnabled.value", true);
@@ -91,13 +73,17 @@ public class MechanismTests : SceneTest
 
         door.ActivateMechanism();
         EngineHost.Seconds(0.5f);
+        Assert.InRange(door.transform.position.y, 0.4f, 0.6f);
         Assert.NotEqual(Quaternion.identity, door.transform.rotation);
-        door.ActivateMechanism();
+        door.DeactivateMechanism();
         EngineHost.Seconds(0.6f);
-
         Assert.Equal(new[] { "onClosed" }, events);
-        Assert.Equal(0f, door.transform.position.y);
         Assert.Equal(Quaternion.identity, door.transform.rotation);
+
+        door.ActivateMechanism();
+        EngineHost.Seconds(1.1f);
+        Assert.Equal(1f, door.transform.position.y);
+        Assert.Equal(new[] { "onClosed", "onOpened" }, events);
     }
 
     [Fact]

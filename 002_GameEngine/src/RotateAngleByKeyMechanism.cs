@@ -81,9 +81,8 @@ namespace Game.Engine
             while (_currentAngle != targetAngle)
             {
                 _currentAngle++;
-                // After 360 it wraps to 0, so 360 and 0 both occur as values; a target above 360
-                // or below 0 is never reached.
-                if (_currentAngle > 360)
+                // At 360 it wraps to 0, so a target of 360 or above, or below 0, is never reached.
+                if (_currentAngle >= 360)
                 {
                     _currentAngle = 0; //360 градусов = 0 градусов
                 }
