@@ -74,14 +74,12 @@ namespace Game.Engine
 
         private void OnTriggerStay(Collider other)
         {
-            // Runs for every collider in the zone, not only the tracked character, so any collider
-            // inside sets the volume from its own distance.
             if (_atomicObject == null)
             {
                 return;
             }
             
-            _distance = Vector3.Distance(other.transform.position, transform.position);
+            _distance = Vector3.Distance(_atomicObject.transform.position, transform.position);
             
             // Full volume at or inside minRadius, silent at maxRadius; with 10 and 25, distance
             // 17.5 gives 0.5. Equal radii divide by zero.
