@@ -43,10 +43,11 @@ public class StateStorageTests : SceneTest
     }
 
     [Fact]
-    public void ManagerResetsItsStoragesWhenAListedPointSpawns()
+    public void ManagerResetsOnlyItsStoragesAndOnlyTheirChosenStatesWhenAListedPointSpawns()
     {
         SpawnCharacterPoint point = SpawnScene();
         StateStorage storage = Storage(new GameObject("Crate").transform, "statePosition");
+        StateStorage unlisted = Storage(new GameObject("Barrel").transform, "statePosition");
         var manager = new GameObject("StateStorageManager");
         manager.SetActive(false);
         var storageManager = manager.AddComponent<StateStorageManager>();
@@ -55,25 +56,13 @@ public class StateStorageTests : SceneTest
         manager.SetActive(true);
 
         storage.transform.position = Vector3.one;
-        point.SpawnCharacter();
-
-        Assert.Equal(Vector3.zero, storage.transform.position);
-    }
-
-    [Fact]
-    public void WithoutAutoResetASpawnLeavesTheStateAndAResetRestoresOnlyTheChosenStates()
-    {
-        SpawnCharacterPoint point = SpawnScene();
-        StateStorage storage = Storage(new GameObject("Crate").transform, "statePosition", "stateRigidBodyUseGravity");
-
-        storage.transform.position = Vector3.one;
         storage.transform.localScale = Vector3.one * 2f;
+        unlisted.transform.position = Vector3.one;
         point.SpawnCharacter();
-        Assert.Equal(Vector3.one, storage.transform.position);
 
-        storage.ResetState();
         Assert.Equal(Vector3.zero, storage.transform.position);
         Assert.Equal(Vector3.one * 2f, storage.transform.localScale);
+        Assert.Equal(Vector3.one, unlisted.transform.position);
     }
 
     [Fact]
