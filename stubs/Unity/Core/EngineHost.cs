@@ -51,6 +51,8 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Random.Reset();
+            Cursor.lockState = CursorLockMode.None;
+            Cursor.visible = true;
         }
 
         /// <summary>Holds or releases a key from the next frame on.</summary>
