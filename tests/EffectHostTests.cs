@@ -25,12 +25,7 @@ public class EffectHostTests : EffectSceneTest
     public void CompletedCompositeIsDiscardedAndDestroyedThenReappliedOnEnable()
     {
         var door = new GameObject("Door");
-        var go = new GameObject("Manager");
-        go.SetActive(false);
-        var host = go.AddComponent<CompositePrefabEffectManager>();
-        Host.Set(host, "transformTarget", door.transform);
-        Host.Set(host, "effectPrefab", Composite(Make<TransformRotateAngleLimitEffect>("rotateSpeed", 180f)));
-        go.SetActive(true);
+        var host = CompositeHost(door.transform, Make<TransformRotateAngleLimitEffect>("rotateSpeed", 180f));
         Assert.Equal(1, door.transform.childCount);
 
         EngineHost.Seconds(1f);

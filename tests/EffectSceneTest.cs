@@ -39,6 +39,18 @@ public abstract class EffectSceneTest : SceneTest
         return composite;
     }
 
+    /// <summary>A host that instantiates the composite under the target and applies it when it is enabled.</summary>
+    protected static CompositePrefabEffectManager CompositeHost(Transform target, params IEffect[] effects)
+    {
+        var go = new GameObject("CompositeHost");
+        go.SetActive(false);
+        var host = go.AddComponent<CompositePrefabEffectManager>();
+        Host.Set(host, "transformTarget", target);
+        Host.Set(host, "effectPrefab", Composite(effects));
+        go.SetActive(true);
+        return host;
+    }
+
     /// <summary>An inactive trigger box holding T; the caller sets its fields and activates it.</summary>
     protected static T Trigger<T>(Vector3 position) where T : Component
     {
