@@ -52,6 +52,7 @@ namespace Game.Engine
             // Runtime direction lives in its own field so that the serialized reverse setting is
             // kept for the next Apply.
             _reverse = reverse;
+            _nonLoopFinished = false;
 
             if (delayOnApply > 0)
             {
