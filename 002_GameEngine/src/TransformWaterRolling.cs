@@ -52,8 +52,6 @@ namespace Game.Engine
                 _flipX *= -1;
             }
             
-            _transform.RotateAround(_transform.position, rotateDirectionX, translationX);
-            
             var translationZ = _flipZ * rotateSpeedZ * deltaTime;
             _currentAngleZ += translationZ;
             if (Mathf.Abs(_currentAngleZ) > maxAngleZ)
