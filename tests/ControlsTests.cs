@@ -1,0 +1,132 @@
+using Atomic.Extensions;
+using Atomic.Objects;
+using Game.Engine;
+using Plugins.SystemExt;
+using UnityEngine;
+using Xunit;
+
+public class ControlsTests : SceneTest
+{
+    private static Character Player()
+    {
+        Level.Floor();
+        Level.Sounds();
+        return Level.Player(Vector3.zero);
+    }
+
+    private static KeyboardInputButton Button(GameObject input, KeyCode key)
+    {
+        var button = input.AddComponent<KeyboardInputButton>();
+        Host.Set(button, "key", key);
+        return button;
+    }
+
+    private static T Controller<T>(GameObject input, AtomicObject target, string inputField, MonoBehaviour source)
+        where T : BaseController
+    {
+        var controller = input.AddComponent<T>();
+        Host.Set(controller, inputField, source);
+        Host.Set(controller, "targets", new[] { target });
+        return controller;
+    }
+
+    [Fact]
+    public void HeldKeysMoveSprintAndTurnTheCharacter()
+    {
+        Character character = Player();
+        var input = new GameObject("Input");
+        input.SetActive(false);
+        var keys = input.AddComponent<KeyboardInputDirection>();
+        var move = Controller<MoveSpeedRateController>(input, character, "moveInput", keys);
+        Host.Set(move, "multiplierQuickButton", Button(input, KeyCode.LeftShift));
+        Controller<RotateController>(input, character, "moveInput", keys);
+        input.SetActive(true);
+
+        EngineHost.SetKey(KeyCode.D, true);
+        EngineHost.Seconds(1f);
+        float walk = character.transform.position.x;
+        Assert.InRange(walk, 3f, 3.6f);
+        Assert.True(Vector3.Dot(character.transform.forward, Vector3.right) > 0.99f);
+
+        EngineHost.SetKey(KeyCode.LeftShift, true);
+        EngineHost.Seconds(1f);
+        float sprint = character.transform.position.x;
+        Assert.InRange(sprint - walk, 6.5f, 7.1f);
+
+        EngineHost.SetKey(KeyCode.LeftShift, false);
+        EngineHost.Seconds(1f);
+        Assert.InRange(character.transform.position.x - sprint, 3.3f, 3.6f);
+    }
+
+    [Fact]
+    public void CameraYawTurnsTheMoveInputAndTheMouseAimTurnsTheCharacter()
+    {
+        Character character = Player();
+        var view = new GameObject("Camera") { tag = "MainCamera" };
+        view.transform.position = new Vector3(0f, 10f, -10f);
+        view.transform.rotation = Quaternion.Euler(45f, 90f, 0f);
+        view.AddComponent<Camera>();
+        var input = new GameObject("Input");
+        input.SetActive(false);
+        var mouse = input.AddComponent<MouseInputDirection>();
+        Host.Set(mouse, "rayCastLayerMask", (LayerMask)~0);
+        var move = Controller<MoveController>(input, character, "moveInput", input.AddComponent<KeyboardInputDirection>());
+        Host.Set(move, "moveAsCameraRotationByY", true);
+        Controller<RotateController>(input, character, "moveInput", mouse);
+        input.SetActive(true);
+
+        EngineHost.SetMousePosition(new Vector3(960f, 540f, 0f));
+        EngineHost.SetKey(KeyCode.W, true);
+        EngineHost.Seconds(1f);
+        Assert.InRange(character.transform.position.x, 3f, 3.6f);
+        Assert.Equal(0f, character.transform.position.z, 1);
+        Vector3 aim = (new Vector3(10f, 0f, -10f) - character.transform.position).normalized;
+        Assert.True(Vector3.Dot(character.transform.forward, aim) > 0.99f);
+    }
+
+    [Fact]
+    public void PressedKeysMakeTheCharacterJumpAndInteract()
+    {
+        Character character = Player();
+        var wall = new GameObject("Wall");
+        wall.SetActive(false);
+        wall.transform.position = new Vector3(0f, 0.5f, 1.2f);
+        wall.AddComponent<BoxCollider>();
+        Host.Set(wall.AddComponent<PassiveInteract>(), "passiveInteractComponent.interactObjectEnum.value",
+            InteractObjectEnum.InteractPushWall);
+        wall.SetActive(true);
+        var input = new GameObject("Input");
+        input.SetActive(false);
+        Controller<JumpController>(input, character, "jumpInput", Button(input, KeyCode.Space));
+        Controller<InteractController>(input, character, "interactInput", Button(input, KeyCode.E));
+        input.SetActive(true);
+        var interacted = InteractObjectEnum.None;
+        character.core.activeInteract.interactEvent.Subscribe(kind => interacted = kind);
+
+        EngineHost.SetKey(KeyCode.E, true);
+        EngineHost.Frames(2);
+        Assert.Equal(InteractObjectEnum.InteractPushWall, interacted);
+
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.Seconds(0.3f);
+        Assert.True(character.transform.position.y > 0.8f);
+    }
+
+    [Fact]
+    public void DeadCharacterIgnoresMoveAndJumpKeys()
+    {
+        Character character = Player();
+        var input = new GameObject("Input");
+        input.SetActive(false);
+        Controller<MoveController>(input, character, "moveInput", input.AddComponent<KeyboardInputDirection>());
+        Controller<JumpController>(input, character, "jumpInput", Button(input, KeyCode.Space));
+        input.SetActive(true);
+        EngineHost.Frame();
+        character.core.lifeComponent.health.SetZero();
+
+        EngineHost.SetKey(KeyCode.W, true);
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.Seconds(0.5f);
+        Assert.Equal(Vector3.zero, character.transform.position);
+    }
+}
