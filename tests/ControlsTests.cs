@@ -129,4 +129,40 @@ public class ControlsTests : SceneTest
         EngineHost.Seconds(0.5f);
         Assert.Equal(Vector3.zero, character.transform.position);
     }
+
+    [Fact]
+    public void KeysMoveAndJumpTheStandAloneBodies()
+    {
+        Level.Floor();
+        var classic = new GameObject("Classic");
+        classic.SetActive(false);
+        classic.transform.position = new Vector3(-5f, 0f, 0f);
+        var controller = classic.AddComponent<ClassicCharacterController>();
+        classic.GetComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        Host.Set(controller, "keyboardInputDirection", classic.AddComponent<KeyboardInputDirection>());
+        Host.Set(controller, "keyboardInputButtonJump", Button(classic, KeyCode.Space));
+        Host.Set(controller, "jumpComponent.baseJumpHeight.value", 1.5f);
+        classic.SetActive(true);
+        var rigid = new GameObject("Rigid");
+        rigid.SetActive(false);
+        rigid.transform.position = new Vector3(5f, 1f, 0f);
+        rigid.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        var body = rigid.AddComponent<CharacterRigidBodyController>();
+        Host.Set(body, "rigidBody", rigid.GetComponent<Rigidbody>());
+        Host.Set(body, "keyboardInputDirection", rigid.AddComponent<KeyboardInputDirection>());
+        Host.Set(body, "keyboardInputButtonJump", Button(rigid, KeyCode.Space));
+        rigid.SetActive(true);
+        EngineHost.Seconds(0.5f);
+
+        EngineHost.SetKey(KeyCode.W, true);
+        EngineHost.Seconds(1f);
+        Assert.InRange(classic.transform.position.z, 3f, 3.6f);
+        Assert.InRange(rigid.transform.position.x, 9.5f, 10.1f);
+        Assert.Equal(0f, rigid.transform.position.z, 1);
+
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.Seconds(0.3f);
+        Assert.True(classic.transform.position.y > 0.8f);
+        Assert.True(rigid.transform.position.y > 1.8f);
+    }
 }
