@@ -167,4 +167,57 @@ public class SpawnTests : SceneTest
         EngineHost.Seconds(5f);
         Assert.Same(first, manager.characterSpawned);
     }
+
+    [Fact]
+    public void KeysCycleThePointsAndTheFreeCameraRespawnsWhereItAims()
+    {
+        var manager = Manager();
+        Point("B", new Vector3(10f, 0f, 0f), 0f);
+        Point("A", Vector3.zero, 0f, true);
+        Point("C", new Vector3(20f, 0f, 0f), 0f);
+        var tools = new GameObject("DebugTools");
+        tools.SetActive(false);
+        var cycle = tools.AddComponent<SpawnCharacterPointsController>();
+        Host.Set(cycle, "inputButtonPrev", Button(tools, KeyCode.LeftArrow));
+        Host.Set(cycle, "inputButtonNext", Button(tools, KeyCode.RightArrow));
+        tools.SetActive(true);
+        EngineHost.Frame();
+
+        foreach (float x in new[] { 10f, 20f, 0f })
+        {
+            Press(KeyCode.RightArrow);
+            Assert.Equal(x, manager.characterSpawned.transform.position.x);
+        }
+
+        Press(KeyCode.LeftArrow);
+        Character aimedFrom = manager.characterSpawned;
+        Assert.Equal(20f, aimedFrom.transform.position.x);
+
+        var fly = new GameObject("FreeCamera");
+        fly.SetActive(false);
+        var aim = fly.AddComponent<SpawnCharacterFreeFlyCamera>();
+        Host.Set(aim, "cameraTarget", fly.transform);
+        Host.Set(aim, "cameraOffsetPosition", new Vector3(0f, 3f, -5f));
+        Host.Set(aim, "interactInput", Button(fly, KeyCode.Return));
+        fly.SetActive(true);
+        Assert.Equal(new Vector3(20f, 3f, -5f), fly.transform.position);
+        EngineHost.SetKey(KeyCode.W, true);
+        Press(KeyCode.Return);
+        EngineHost.SetKey(KeyCode.W, false);
+        Assert.Same(aimedFrom, manager.characterSpawned);
+        Assert.Equal(new Vector3(20f, 0f, 0f), aimedFrom.transform.position);
+
+        fly.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+        Press(KeyCode.Return);
+        Assert.NotSame(aimedFrom, manager.characterSpawned);
+        Assert.True(Vector3.Distance(new Vector3(20f, 1f, -2.04f), manager.characterSpawned.transform.position) < 0.05f);
+    }
+
+    private static void Press(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Frame();
+        EngineHost.SetKey(key, false);
+        EngineHost.Frame();
+    }
 }
