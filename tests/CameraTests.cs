@@ -1,4 +1,7 @@
 using AssetPacks.Default;
+using Atomic.Extensions;
+using Cinemachine;
+using Game.Engine;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +12,47 @@ public class CameraTests : SceneTest
         EngineHost.SetAxis(axis, delta);
         EngineHost.Frame();
         EngineHost.SetAxis(axis, 0f);
+    }
+
+    private static CinemachineVirtualCamera ViewZones(params (float z, float yaw, float pitch, float distance, bool block)[] zones)
+    {
+        var view = new GameObject("VirtualCamera");
+        view.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
+        view.AddComponent<CinemachineFramingTransposer>();
+        var camera = view.AddComponent<CinemachineVirtualCamera>();
+        var manager = new GameObject("ViewManager");
+        manager.SetActive(false);
+        Host.Set(manager.AddComponent<CinemachineVirtualCameraViewManager>(), "targetCinemachineVirtualCamera", camera);
+        manager.SetActive(true);
+        var container = new GameObject("ViewZones");
+        container.SetActive(false);
+        foreach (var zone in zones)
+        {
+            var go = new GameObject("Zone");
+            go.transform.SetParent(container.transform);
+            go.transform.position = new Vector3(0f, 1f, zone.z);
+            go.transform.rotation = Quaternion.Euler(0f, zone.yaw, 0f);
+            var trigger = go.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(2f, 2f, 2f);
+            var dispatcher = go.AddComponent<CinemachineVirtualCameraViewDispatcher>();
+            dispatcher.eulerAngleVertical = zone.pitch;
+            dispatcher.cameraDistance = zone.distance;
+            dispatcher.characterBlock = zone.block;
+        }
+
+        container.AddComponent<CinemachineVirtualCameraViewProxy>();
+        container.SetActive(true);
+        return camera;
+    }
+
+    private static Character WalkingPlayer()
+    {
+        Level.Floor();
+        Level.Sounds();
+        Character character = Level.Player(Vector3.zero);
+        character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
+        return character;
     }
 
     [Fact]
@@ -29,5 +73,47 @@ public class CameraTests : SceneTest
         EngineHost.SetKey(KeyCode.LeftShift, true);
         EngineHost.Seconds(0.5f);
         Assert.Equal(8f, fly.position.x, 1);
+    }
+
+    [Fact]
+    public void EnteringAZoneTurnsTheCameraToItsViewAndTheNextZoneTurnsItBack()
+    {
+        var camera = ViewZones((3f, 90f, 35f, 15f, true), (6f, 0f, 30f, 0f, false));
+        var body = camera.GetComponent<CinemachineFramingTransposer>();
+        Character character = WalkingPlayer();
+
+        EngineHost.Seconds(1f);
+        float stopped = character.transform.position.z;
+        Assert.InRange(camera.transform.eulerAngles.y, 1f, 89f);
+        EngineHost.Seconds(0.5f);
+        Assert.Equal(stopped, character.transform.position.z);
+        EngineHost.Seconds(1f);
+        Assert.True(Vector3.Distance(new Vector3(35f, 90f, 0f), camera.transform.eulerAngles) < 0.1f);
+        Assert.Equal(15f, body.m_CameraDistance);
+
+        EngineHost.Seconds(3f);
+        Assert.True(Vector3.Distance(new Vector3(30f, 0f, 0f), camera.transform.eulerAngles) < 0.1f);
+        Assert.Equal(10f, body.m_CameraDistance);
+        Assert.True(character.transform.position.z > 7f);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheCameraKeepsItsViewForOtherBodiesAndWhileItIsInactive(bool cameraActive)
+    {
+        var camera = ViewZones((3f, 90f, 35f, 15f, false));
+        camera.gameObject.SetActive(cameraActive);
+        var crate = new GameObject("Crate");
+        crate.transform.position = new Vector3(0f, 4f, 3f);
+        crate.AddComponent<BoxCollider>();
+        crate.AddComponent<Rigidbody>();
+        if (!cameraActive)
+        {
+            WalkingPlayer();
+        }
+
+        EngineHost.Seconds(2f);
+        Assert.True(Vector3.Distance(new Vector3(30f, 0f, 0f), camera.transform.eulerAngles) < 0.1f);
     }
 }
