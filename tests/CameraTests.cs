@@ -14,7 +14,8 @@ public class CameraTests : SceneTest
         EngineHost.SetAxis(axis, 0f);
     }
 
-    private static CinemachineVirtualCamera ViewZones(params (float z, float yaw, float pitch, float distance, bool block)[] zones)
+    private static CinemachineVirtualCamera ViewZones(
+        params (float z, float yaw, float pitch, float distance, bool block)[] zones)
     {
         var view = new GameObject("VirtualCamera");
         view.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
@@ -48,9 +49,7 @@ public class CameraTests : SceneTest
 
     private static Character WalkingPlayer()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = ControlsTests.Player();
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
         return character;
     }

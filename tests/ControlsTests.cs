@@ -7,26 +7,26 @@ using Xunit;
 
 public class ControlsTests : SceneTest
 {
-    private static Character Player()
+    internal static Character Player()
     {
         Level.Floor();
         Level.Sounds();
         return Level.Player(Vector3.zero);
     }
 
-    private static KeyboardInputButton Button(GameObject input, KeyCode key)
+    internal static KeyboardInputButton Button(GameObject input, KeyCode key)
     {
         var button = input.AddComponent<KeyboardInputButton>();
         Host.Set(button, "key", key);
         return button;
     }
 
-    private static T Controller<T>(GameObject input, AtomicObject target, string inputField, MonoBehaviour source)
+    internal static T Controller<T>(GameObject input, string inputField, MonoBehaviour source, params AtomicObject[] targets)
         where T : BaseController
     {
         var controller = input.AddComponent<T>();
         Host.Set(controller, inputField, source);
-        Host.Set(controller, "targets", new[] { target });
+        Host.Set(controller, "targets", targets);
         return controller;
     }
 
@@ -37,9 +37,9 @@ public class ControlsTests : SceneTest
         var input = new GameObject("Input");
         input.SetActive(false);
         var keys = input.AddComponent<KeyboardInputDirection>();
-        var move = Controller<MoveSpeedRateController>(input, character, "moveInput", keys);
+        var move = Controller<MoveSpeedRateController>(input, "moveInput", keys, character);
         Host.Set(move, "multiplierQuickButton", Button(input, KeyCode.LeftShift));
-        Controller<RotateController>(input, character, "moveInput", keys);
+        Controller<RotateController>(input, "moveInput", keys, character);
         input.SetActive(true);
 
         EngineHost.SetKey(KeyCode.D, true);
@@ -70,9 +70,9 @@ public class ControlsTests : SceneTest
         input.SetActive(false);
         var mouse = input.AddComponent<MouseInputDirection>();
         Host.Set(mouse, "rayCastLayerMask", (LayerMask)~0);
-        var move = Controller<MoveController>(input, character, "moveInput", input.AddComponent<KeyboardInputDirection>());
+        var move = Controller<MoveController>(input, "moveInput", input.AddComponent<KeyboardInputDirection>(), character);
         Host.Set(move, "moveAsCameraRotationByY", true);
-        Controller<RotateController>(input, character, "moveInput", mouse);
+        Controller<RotateController>(input, "moveInput", mouse, character);
         input.SetActive(true);
 
         EngineHost.SetMousePosition(new Vector3(960f, 540f, 0f));
@@ -97,8 +97,8 @@ public class ControlsTests : SceneTest
         wall.SetActive(true);
         var input = new GameObject("Input");
         input.SetActive(false);
-        Controller<JumpController>(input, character, "jumpInput", Button(input, KeyCode.Space));
-        Controller<InteractController>(input, character, "interactInput", Button(input, KeyCode.E));
+        Controller<JumpController>(input, "jumpInput", Button(input, KeyCode.Space), character);
+        Controller<InteractController>(input, "interactInput", Button(input, KeyCode.E), character);
         input.SetActive(true);
         var interacted = InteractObjectEnum.None;
         character.core.activeInteract.interactEvent.Subscribe(kind => interacted = kind);
@@ -118,8 +118,8 @@ public class ControlsTests : SceneTest
         Character character = Player();
         var input = new GameObject("Input");
         input.SetActive(false);
-        Controller<MoveController>(input, character, "moveInput", input.AddComponent<KeyboardInputDirection>());
-        Controller<JumpController>(input, character, "jumpInput", Button(input, KeyCode.Space));
+        Controller<MoveController>(input, "moveInput", input.AddComponent<KeyboardInputDirection>(), character);
+        Controller<JumpController>(input, "jumpInput", Button(input, KeyCode.Space), character);
         input.SetActive(true);
         EngineHost.Frame();
         character.core.lifeComponent.health.SetZero();

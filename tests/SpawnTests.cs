@@ -3,6 +3,7 @@ using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;
 using Xunit;
+using static ControlsTests;
 
 public class SpawnTests : SceneTest
 {
@@ -18,20 +19,6 @@ public class SpawnTests : SceneTest
         Host.Set(character, "anim.animatorDispatcher", prefab.AddComponent<AnimatorDispatcher>());
         Host.Set(character, "view.cameraFollowTransform", follow);
         return character;
-    }
-
-    private static T Controller<T>(GameObject scene, string inputField, MonoBehaviour source) where T : BaseController
-    {
-        var controller = scene.AddComponent<T>();
-        Host.Set(controller, inputField, source);
-        return controller;
-    }
-
-    private static KeyboardInputButton Button(GameObject scene, KeyCode key)
-    {
-        var button = scene.AddComponent<KeyboardInputButton>();
-        Host.Set(button, "key", key);
-        return button;
     }
 
     private static SpawnCharacterManager Manager(float respawnDelay = 3f)
@@ -55,7 +42,8 @@ public class SpawnTests : SceneTest
         Host.Set(manager, "selectorInputCameraController", selector);
         Host.Set(manager, "moveController", Controller<MoveController>(scene, "moveInput", keys));
         Host.Set(manager, "rotateController", Controller<RotateController>(scene, "moveInput", keys));
-        Host.Set(manager, "jumpController", Controller<JumpController>(scene, "jumpInput", Button(scene, KeyCode.Space)));
+        Host.Set(manager, "jumpController",
+            Controller<JumpController>(scene, "jumpInput", Button(scene, KeyCode.Space)));
         Host.Set(manager, "interactController",
             Controller<InteractController>(scene, "interactInput", Button(scene, KeyCode.E)));
         scene.SetActive(true);
