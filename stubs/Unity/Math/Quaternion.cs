@@ -31,7 +31,7 @@ namespace UnityEngine
                 double ax = Math.Asin(sinX);
                 double ay;
                 double az;
-                if (Math.Abs(sinX) < 0.9999999)
+                if (Math.Abs(sinX) < 0.99999)
                 {
                     ay = Math.Atan2(2.0 * ((double)x * z + (double)w * y), 1.0 - 2.0 * ((double)x * x + (double)y * y));
                     az = Math.Atan2(2.0 * ((double)x * y + (double)w * z), 1.0 - 2.0 * ((double)x * x + (double)z * z));
