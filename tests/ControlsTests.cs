@@ -63,8 +63,8 @@ public class ControlsTests : SceneTest
     {
         Character character = Player();
         var view = new GameObject("Camera") { tag = "MainCamera" };
-        view.transform.position = new Vector3(0f, 10f, -10f);
-        view.transform.rotation = Quaternion.Euler(45f, 90f, 0f);
+        view.transform.position = new Vector3(0f, 10f, 0f);
+        view.transform.rotation = Quaternion.Euler(90f, 90f, 0f);
         view.AddComponent<Camera>();
         var input = new GameObject("Input");
         input.SetActive(false);
@@ -75,12 +75,12 @@ public class ControlsTests : SceneTest
         Controller<RotateController>(input, "moveInput", mouse, character);
         input.SetActive(true);
 
-        EngineHost.SetMousePosition(new Vector3(960f, 540f, 0f));
+        EngineHost.SetMousePosition(new Vector3(0f, 540f, 0f));
         EngineHost.SetKey(KeyCode.W, true);
         EngineHost.Seconds(1f);
         Assert.InRange(character.transform.position.x, 3f, 3.6f);
         Assert.Equal(0f, character.transform.position.z, 1);
-        Vector3 aim = (new Vector3(10f, 0f, -10f) - character.transform.position).normalized;
+        Vector3 aim = (new Vector3(0f, 0f, 10.26f) - character.transform.position).normalized;
         Assert.True(Vector3.Dot(character.transform.forward, aim) > 0.99f);
     }
 
