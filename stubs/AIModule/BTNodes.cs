@@ -1,15 +1,15 @@
-// Replaces the outside AIModule library: the plain composite, condition and action nodes of a behaviour tree.
+// Replaces the outside AIModule library: the plain sequence, condition and action nodes of a behaviour tree.
 using System;
 using UnityEngine;
 
 namespace AIModule
 {
     /// <summary>
-    /// Runs its children in order, going on to the next child while they answer NextOn and ending with any other
-    /// answer; a run resumes at the child that answered Continuos.
+    /// Runs its children in order while they complete: Complete when every child completes, Error at the first
+    /// child's Error; a run resumes at the child that answered Continuos.
     /// </summary>
     [Serializable]
-    public abstract class BTComposite : BTNode
+    public sealed class BTNode_Sequence : BTNode
     {
         [SerializeReference]
         private BTNode[] children = new BTNode[0];
@@ -17,7 +17,7 @@ namespace AIModule
         [NonSerialized]
         private int current;
 
-        protected abstract BTState NextOn { get; }
+        public override string Name => "Sequence";
 
         protected override void OnEnable(IBlackboard blackboard)
         {
@@ -29,13 +29,13 @@ namespace AIModule
             for (; current < children.Length; current++)
             {
                 BTState state = children[current].Run(blackboard, deltaTime);
-                if (state != NextOn)
+                if (state != BTState.Complete)
                 {
                     return state;
                 }
             }
 
-            return NextOn;
+            return BTState.Complete;
         }
 
         protected override void OnDisable(IBlackboard blackboard)
@@ -45,28 +45,6 @@ namespace AIModule
                 children[current].Abort(blackboard);
             }
         }
-    }
-
-    /// <summary>
-    /// Complete when every child completes, Error at the first child's Error.
-    /// </summary>
-    [Serializable]
-    public sealed class BTNode_Sequence : BTComposite
-    {
-        public override string Name => "Sequence";
-
-        protected override BTState NextOn => BTState.Complete;
-    }
-
-    /// <summary>
-    /// Complete at the first child that completes, Error when every child fails.
-    /// </summary>
-    [Serializable]
-    public sealed class BTNode_Selector : BTComposite
-    {
-        public override string Name => "Selector";
-
-        protected override BTState NextOn => BTState.Error;
     }
 
     /// <summary>

@@ -27,8 +27,6 @@ namespace AIModule
 
         bool TryGetFloat(ushort key, out float value);
 
-        void SetFloat(ushort key, float value);
-
         bool TryGetVector3(ushort key, out Vector3 value);
 
         void SetVector3(ushort key, Vector3 value);
