@@ -25,7 +25,5 @@ namespace PhysicEngine
         void OnPhysicMotorMovementHit(Collider hitCollider, Vector3 hitNormal, Vector3 hitPoint, ref PhysicMotorHitStabilityReportStruct physicMotorHitStabilityReportStruct);
 
         void PhysicMotorProcessHitStabilityReport(Collider hitCollider, Vector3 hitNormal, Vector3 hitPoint, Vector3 atCharacterPosition, Quaternion atCharacterRotation, ref PhysicMotorHitStabilityReportStruct physicMotorHitStabilityReportStruct);
-
-        void OnPhysicMotorDiscreteCollisionDetected(Collider hitCollider);
     }
 }

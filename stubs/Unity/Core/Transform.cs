@@ -152,11 +152,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         /// <summary>Turns about the local axes (Z, then X, then Y).</summary>
         public void Rotate(Vector3 eulers)
         {

@@ -16,12 +16,10 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerClickHandler : IEventSystemHandler
     {
-        void OnPointerClick(PointerEventData eventData);
     }
 
     public interface IPointerEnterHandler : IEventSystemHandler
     {
-        void OnPointerEnter(PointerEventData eventData);
     }
 
     public abstract class UIBehaviour : MonoBehaviour

@@ -25,12 +25,6 @@ namespace UnityEngine
             set => m_Velocity = value;
         }
 
-        public float mass
-        {
-            get => m_Mass;
-            set => m_Mass = value;
-        }
-
         public bool useGravity
         {
             get => m_UseGravity;
