@@ -78,7 +78,7 @@ namespace PhysicEngine
         /// Counts the colliders overlapping the capsule at this pose into overlappedColliders, leaving out its own
         /// and those the connector rejects.
         /// </summary>
-        public int CharacterOverlap(Vector3 position, Quaternion rotation, Collider[] overlappedColliders, LayerMask layers, QueryTriggerInteraction triggerInteraction, float inflate = 0f)
+        public int CharacterOverlap(Vector3 position, Quaternion rotation, Collider[] overlappedColliders, LayerMask layers, QueryTriggerInteraction triggerInteraction, float inflate)
         {
             GetCapsuleSpheres(position, rotation, out Vector3 bottom, out Vector3 top);
             int count = Physics.OverlapCapsuleNonAlloc(bottom, top, Capsule.radius + inflate, overlappedColliders, layers, triggerInteraction);
@@ -97,7 +97,7 @@ namespace PhysicEngine
         /// <summary>
         /// Skips ground probing and snapping for the given time, so a jump can leave the ground.
         /// </summary>
-        public void ForceUnground(float time = 0.1f)
+        public void ForceUnground(float time)
         {
             _mustUngroundTime = time;
         }

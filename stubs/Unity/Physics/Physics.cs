@@ -15,66 +15,60 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         /// <summary>The nearest hit along the ray; direction need not be of length 1.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Nearest(Shape.Sphere(origin, 0f), direction, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
         {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
         /// <summary>Every collider along the ray, one hit each, in no order; as many as results holds.</summary>
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance)
         {
-            List<RaycastHit> hits = CastAll(Shape.Sphere(ray.origin, 0f), ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+            List<RaycastHit> hits = CastAll(Shape.Sphere(ray.origin, 0f), ray.direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
             int count = System.Math.Min(hits.Count, results.Length);
             hits.CopyTo(0, results, 0, count);
             return count;
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
         {
             Vector3 line = end - start;
-            return Raycast(start, line, out hitInfo, line.magnitude, layerMask, queryTriggerInteraction);
+            return Raycast(start, line, out hitInfo, line.magnitude, layerMask);
         }
 
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance,
+            int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             return Nearest(Shape.Sphere(origin, radius), direction, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
         }
 
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            return SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
         }
 
         /// <summary>Sweeps the capsule whose cap centres are point1 and point2.</summary>
         public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo,
-            float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
+            float maxDistance, int layerMask = DefaultRaycastLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Nearest(Shape.Capsule(point1, point2, radius), direction, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return Overlap(Shape.Sphere(position, radius), layerMask, queryTriggerInteraction).ToArray();
+            return Overlap(Shape.Sphere(position, radius), AllLayers, QueryTriggerInteraction.UseGlobal).ToArray();
         }
 
         /// <summary>Fills results with the overlapping colliders, as many as it holds, and returns how many.</summary>
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers)
         {
-            return Fill(Overlap(Shape.Sphere(position, radius), layerMask, queryTriggerInteraction), results);
+            return Fill(Overlap(Shape.Sphere(position, radius), layerMask, QueryTriggerInteraction.UseGlobal), results);
         }
 
         public static int OverlapCapsuleNonAlloc(Vector3 point0, Vector3 point1, float radius, Collider[] results, int layerMask = AllLayers,
