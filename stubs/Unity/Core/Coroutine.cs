@@ -4,11 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -18,12 +14,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 
     /// <summary>A running routine of a MonoBehaviour; the player loop resumes it.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private static readonly List<Coroutine> s_Running = new List<Coroutine>();
 

@@ -10,11 +10,7 @@ namespace UnityEngine
         public float length => lengthSeconds;
     }
 
-    public class AudioBehaviour : Behaviour
-    {
-    }
-
-    public sealed class AudioSource : AudioBehaviour
+    public sealed class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_audioClip;
         [SerializeField] private float m_Volume = 1f;

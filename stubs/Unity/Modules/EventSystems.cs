@@ -2,27 +2,15 @@
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
+    public class PointerEventData
     {
     }
 
-    public class PointerEventData : BaseEventData
+    public interface IPointerClickHandler
     {
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-    }
-
-    public abstract class UIBehaviour : MonoBehaviour
+    public interface IPointerEnterHandler
     {
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
     /// Progress climbs by 0.1 a frame from the frame of the call up to 0.9. Once activation is allowed and 0.9 is
     /// reached, the operation is done on a following frame, and progress is 1.
     /// </summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         private const int FramesToReady = 9;
 

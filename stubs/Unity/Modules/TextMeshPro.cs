@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public class TextMeshProUGUI : Graphic
     {
         [SerializeField] private string m_text;
 
@@ -13,9 +13,5 @@ namespace TMPro
             get => m_text;
             set => m_text = value;
         }
-    }
-
-    public class TextMeshProUGUI : TMP_Text
-    {
     }
 }

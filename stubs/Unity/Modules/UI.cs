@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine: UI graphics and layout groups (state holders, nothing is drawn or laid out).
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
 
@@ -14,11 +12,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
 
@@ -29,11 +23,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class LayoutGroup : UIBehaviour
-    {
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    public abstract class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
     }
 }

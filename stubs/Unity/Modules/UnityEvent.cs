@@ -13,12 +13,7 @@ namespace UnityEngine.Events
     /// AddListener, and a clone made by Instantiate starts without them.
     /// </summary>
     [Serializable]
-    public abstract class UnityEventBase
-    {
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         [NonSerialized] private List<UnityAction> _listeners;
 
@@ -42,7 +37,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         [NonSerialized] private List<UnityAction<T0>> _listeners;
 
