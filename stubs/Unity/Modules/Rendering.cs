@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public class SkinnedMeshRenderer : Component
     {
         [SerializeField] private Material m_Material;
 
@@ -27,10 +27,6 @@ namespace UnityEngine
             }
             set => m_Material = value;
         }
-    }
-
-    public class SkinnedMeshRenderer : Renderer
-    {
     }
 
     public class Material : Object

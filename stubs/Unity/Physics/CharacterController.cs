@@ -1,14 +1,6 @@
 // Stand-in for the Unity engine: CharacterController, an upright capsule moved by Move with collide-and-slide.
 namespace UnityEngine
 {
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4
-    }
-
     /// <summary>What a CharacterController.Move ran into; handed to OnControllerColliderHit.</summary>
     public class ControllerColliderHit
     {
@@ -68,11 +60,11 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves by motion, stopping at solid colliders (not triggers, not its own GameObject's) and sliding along them, up
-        /// to four times; each stop sends OnControllerColliderHit to this GameObject. The flags say where it was stopped.
+        /// to four times; each stop sends OnControllerColliderHit to this GameObject.
         /// </summary>
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
-            var flags = CollisionFlags.None;
+            bool grounded = false;
             for (int i = 0; i < 4 && motion.sqrMagnitude > 1e-12f; i++)
             {
                 float length = motion.magnitude;
@@ -90,19 +82,14 @@ namespace UnityEngine
                 if (hit.normal.y > 0.5f)
                 {
                     // Ground: the rest of the fall is spent, so the controller stands on slopes without sliding down.
-                    flags |= CollisionFlags.Below;
+                    grounded = true;
                     motion.y = System.Math.Max(0f, motion.y);
-                }
-                else
-                {
-                    flags |= hit.normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
                 }
 
                 motion -= hit.normal * Vector3.Dot(motion, hit.normal);
             }
 
-            isGrounded = (flags & CollisionFlags.Below) != 0;
-            return flags;
+            isGrounded = grounded;
         }
     }
 }
