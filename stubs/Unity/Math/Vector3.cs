@@ -116,18 +116,7 @@ namespace UnityEngine
                 return Lerp(a, b, t);
             }
 
-            Vector3 axis = Cross(a, b);
-            if (axis.sqrMagnitude < 1e-12f)
-            {
-                if (Dot(a, b) > 0f)
-                {
-                    return Lerp(a, b, t);
-                }
-
-                axis = Cross(a, Math.Abs(a.x) < Math.Abs(a.z) ? right : up);
-            }
-
-            Quaternion turn = Quaternion.AngleAxis(Angle(a, b) * t, axis);
+            Quaternion turn = Quaternion.Slerp(Quaternion.identity, Quaternion.FromToRotation(a, b), t);
             return turn * (a / lengthA) * (lengthA + (lengthB - lengthA) * t);
         }
 

@@ -41,13 +41,17 @@ namespace UnityEngine
             return hit.collider != null;
         }
 
-        private static void Nearer(Collider moving, Collider other, Vector3 direction, float distance, ref RaycastHit hit)
+        // Whether moving meets other along direction sooner than hit; hit is then that meeting.
+        private static bool Nearer(Collider moving, Collider other, Vector3 direction, float distance, ref RaycastHit hit)
         {
             if (Shape.Cast(moving.shape, direction, distance, other.shape, out float travelled, out Vector3 point, out Vector3 normal)
                 && (hit.collider == null || travelled < hit.distance))
             {
                 hit = new RaycastHit(other, travelled, point, normal);
+                return true;
             }
+
+            return false;
         }
 
         /// <summary>
@@ -110,10 +114,8 @@ namespace UnityEngine
                 {
                     foreach (Collider other in others)
                     {
-                        if (Shape.Cast(mine.shape, direction, length + Skin, other.shape, out float travelled, out Vector3 point, out Vector3 normal)
-                            && (hit.collider == null || travelled < hit.distance))
+                        if (Nearer(mine, other, direction, length + Skin, ref hit))
                         {
-                            hit = new RaycastHit(other, travelled, point, normal);
                             hitter = mine;
                         }
                     }

@@ -167,38 +167,13 @@ namespace UnityEngine
         // Narrows lo..hi to the first touch on it; false when the path never comes within Hit.
         private static bool Search(Shape x, Vector3 direction, Shape y, ref float lo, ref float hi)
         {
-            float a = lo;
-            float c = hi;
-            float left = c - Golden * (c - a);
-            float right = a + Golden * (c - a);
-            float leftGap = Distance(x.Moved(direction * left), y);
-            float rightGap = Distance(x.Moved(direction * right), y);
-            for (int i = 0; i < 48 && c - a > 1e-6f; i++)
-            {
-                if (leftGap <= rightGap)
-                {
-                    c = right;
-                    right = left;
-                    rightGap = leftGap;
-                    left = c - Golden * (c - a);
-                    leftGap = Distance(x.Moved(direction * left), y);
-                }
-                else
-                {
-                    a = left;
-                    left = right;
-                    leftGap = rightGap;
-                    right = a + Golden * (c - a);
-                    rightGap = Distance(x.Moved(direction * right), y);
-                }
-            }
-
-            if (Math.Min(leftGap, rightGap) > Hit)
+            float closest = Least(s => Distance(x.Moved(direction * s), y), lo, hi, out float least);
+            if (least > Hit)
             {
                 return false;
             }
 
-            hi = leftGap <= rightGap ? left : right;
+            hi = closest;
             for (int i = 0; i < 40 && hi - lo > 1e-6f; i++)
             {
                 float middle = (lo + hi) * 0.5f;
@@ -213,6 +188,37 @@ namespace UnityEngine
             }
 
             return true;
+        }
+
+        // Where the least of f (convex on a..c) lies, by golden sections, and that least value.
+        private static float Least(Func<float, float> f, float a, float c, out float least)
+        {
+            float left = c - Golden * (c - a);
+            float right = a + Golden * (c - a);
+            float leftGap = f(left);
+            float rightGap = f(right);
+            for (int i = 0; i < 48 && c - a > 1e-6f; i++)
+            {
+                if (leftGap <= rightGap)
+                {
+                    c = right;
+                    right = left;
+                    rightGap = leftGap;
+                    left = c - Golden * (c - a);
+                    leftGap = f(left);
+                }
+                else
+                {
+                    a = left;
+                    left = right;
+                    leftGap = rightGap;
+                    right = a + Golden * (c - a);
+                    rightGap = f(right);
+                }
+            }
+
+            least = Math.Min(leftGap, rightGap);
+            return leftGap <= rightGap ? left : right;
         }
 
         // Whether the bounding spheres meet.
@@ -268,34 +274,7 @@ namespace UnityEngine
         // The least signed distance from the segment from-to to the core of y (convex along the segment).
         private static float SegmentDistance(Vector3 from, Vector3 to, Shape y, out Vector3 onSegment, out Vector3 onY)
         {
-            float a = 0f;
-            float c = 1f;
-            float left = c - Golden;
-            float right = Golden;
-            float leftGap = y.PointDistance(Vector3.Lerp(from, to, left), out _);
-            float rightGap = y.PointDistance(Vector3.Lerp(from, to, right), out _);
-            for (int i = 0; i < 40; i++)
-            {
-                if (leftGap <= rightGap)
-                {
-                    c = right;
-                    right = left;
-                    rightGap = leftGap;
-                    left = c - Golden * (c - a);
-                    leftGap = y.PointDistance(Vector3.Lerp(from, to, left), out _);
-                }
-                else
-                {
-                    a = left;
-                    left = right;
-                    leftGap = rightGap;
-                    right = a + Golden * (c - a);
-                    rightGap = y.PointDistance(Vector3.Lerp(from, to, right), out _);
-                }
-            }
-
-            float best = leftGap <= rightGap ? left : right;
-            float least = Math.Min(leftGap, rightGap);
+            float best = Least(s => y.PointDistance(Vector3.Lerp(from, to, s), out _), 0f, 1f, out float least);
             if (y.PointDistance(from, out _) < least)
             {
                 best = 0f;
