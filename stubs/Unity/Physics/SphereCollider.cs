@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class SphereCollider : Collider
     {
-        [SerializeField] private Vector3 m_Center;
         [SerializeField] private float m_Radius = 0.5f;
 
         public float radius
@@ -18,7 +17,7 @@ namespace UnityEngine
             {
                 Vector3 scale = transform.lossyScale;
                 float factor = MaxAbs(scale.x, MaxAbs(scale.y, scale.z));
-                return Shape.Sphere(transform.TransformPoint(m_Center), m_Radius * factor);
+                return Shape.Sphere(transform.position, m_Radius * factor);
             }
         }
     }
