@@ -1,4 +1,5 @@
 // Replaces the outside Atomic framework: an atomic object that runs added logics when its owner ticks it.
+using System;
 using System.Collections.Generic;
 using Atomic.Objects;
 
@@ -34,56 +35,38 @@ namespace Atomic.Behaviours
         public void Enable()
         {
             isEnabled = true;
-            foreach (var logic in logics.ToArray())
-            {
-                if (logic is IEnable enableLogic && logics.Contains(logic))
-                {
-                    enableLogic.Enable();
-                }
-            }
+            ForEach<IEnable>(logic => logic.Enable());
         }
 
         public void Disable()
         {
             isEnabled = false;
-            foreach (var logic in logics.ToArray())
-            {
-                if (logic is IDisable disableLogic && logics.Contains(logic))
-                {
-                    disableLogic.Disable();
-                }
-            }
+            ForEach<IDisable>(logic => logic.Disable());
         }
 
         public void OnUpdate(float deltaTime)
         {
-            foreach (var logic in logics.ToArray())
-            {
-                if (logic is IUpdate updateLogic && logics.Contains(logic))
-                {
-                    updateLogic.OnUpdate(deltaTime);
-                }
-            }
+            ForEach<IUpdate>(logic => logic.OnUpdate(deltaTime));
         }
 
         public void OnFixedUpdate(float deltaTime)
         {
-            foreach (var logic in logics.ToArray())
-            {
-                if (logic is IFixedUpdate fixedUpdateLogic && logics.Contains(logic))
-                {
-                    fixedUpdateLogic.OnFixedUpdate(deltaTime);
-                }
-            }
+            ForEach<IFixedUpdate>(logic => logic.OnFixedUpdate(deltaTime));
         }
 
         public void OnLateUpdate(float deltaTime)
         {
+            ForEach<ILateUpdate>(logic => logic.OnLateUpdate(deltaTime));
+        }
+
+        // Calls the T logics in order, skipping those removed meanwhile.
+        private void ForEach<T>(Action<T> call)
+        {
             foreach (var logic in logics.ToArray())
             {
-                if (logic is ILateUpdate lateUpdateLogic && logics.Contains(logic))
+                if (logic is T typed && logics.Contains(logic))
                 {
-                    lateUpdateLogic.OnLateUpdate(deltaTime);
+                    call(typed);
                 }
             }
         }

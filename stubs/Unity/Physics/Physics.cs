@@ -29,10 +29,7 @@ namespace UnityEngine
         /// <summary>Every collider along the ray, one hit each, in no order; as many as results holds.</summary>
         public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance)
         {
-            List<RaycastHit> hits = CastAll(Shape.Sphere(ray.origin, 0f), ray.direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-            int count = System.Math.Min(hits.Count, results.Length);
-            hits.CopyTo(0, results, 0, count);
-            return count;
+            return Fill(CastAll(Shape.Sphere(ray.origin, 0f), ray.direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal), results);
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
@@ -134,7 +131,7 @@ namespace UnityEngine
                 && !(collider.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore);
         }
 
-        private static int Fill(List<Collider> found, Collider[] results)
+        private static int Fill<T>(List<T> found, T[] results)
         {
             int count = System.Math.Min(found.Count, results.Length);
             found.CopyTo(0, results, 0, count);
