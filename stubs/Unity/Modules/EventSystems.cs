@@ -8,9 +8,11 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerClickHandler
     {
+        void OnPointerClick(PointerEventData eventData);
     }
 
     public interface IPointerEnterHandler
     {
+        void OnPointerEnter(PointerEventData eventData);
     }
 }
