@@ -49,7 +49,7 @@ public class CameraTests : SceneTest
 
     private static Character WalkingPlayer()
     {
-        Character character = ControlsTests.Player();
+        Character character = Player();
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
         return character;
     }

@@ -11,9 +11,7 @@ public class CharacterAnimationTests : SceneTest
     [Fact]
     public void AnimatorFollowsSpeedGroundingDamageAndDeath()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var animator = character.GetComponent<Animator>();
 
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
@@ -38,9 +36,7 @@ public class CharacterAnimationTests : SceneTest
     [Fact]
     public void AnimationBeginAndEndEventsBlockAndReleaseTheCharacter()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var dispatcher = character.GetComponent<AnimatorDispatcher>();
 
         dispatcher.AnimatorEvent("IsAnimationBegin");
@@ -52,9 +48,7 @@ public class CharacterAnimationTests : SceneTest
     [Fact]
     public void PushInteractionHappensAtTheAnimationTrigger()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var wall = new GameObject("Wall");
         wall.SetActive(false);
         wall.transform.position = new Vector3(0f, 0.5f, 1.2f);

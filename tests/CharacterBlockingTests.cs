@@ -8,9 +8,7 @@ public class CharacterBlockingTests : SceneTest
     [Fact]
     public void BlockedCharacterIgnoresMoveInputUntilReleased()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var effects = character.Get<EffectManager>("EffectManager");
         var block = new ControllerBlock();
 
@@ -27,9 +25,7 @@ public class CharacterBlockingTests : SceneTest
     [Fact]
     public void BlockingAlsoStopsJumpAndTurn()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         EngineHost.Frame();
 
         character.InvokeAction("BlockAction");

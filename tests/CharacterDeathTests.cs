@@ -36,9 +36,7 @@ public class CharacterDeathTests : SceneTest
     [Fact]
     public void LandingEndsTheFallCount()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
 
         for (int jump = 0; jump < 4; jump++)

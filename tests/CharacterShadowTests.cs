@@ -9,9 +9,7 @@ public class CharacterShadowTests : SceneTest
     [Fact]
     public void ShadowShowsOnlyWhileTheCharacterIsInTheAir()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var shadow = new GameObject("Shadow");
         shadow.transform.SetParent(character.transform);
         character.gameObject.SetActive(false);

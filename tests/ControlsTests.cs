@@ -7,29 +7,6 @@ using Xunit;
 
 public class ControlsTests : SceneTest
 {
-    internal static Character Player()
-    {
-        Level.Floor();
-        Level.Sounds();
-        return Level.Player(Vector3.zero);
-    }
-
-    internal static KeyboardInputButton Button(GameObject input, KeyCode key)
-    {
-        var button = input.AddComponent<KeyboardInputButton>();
-        Host.Set(button, "key", key);
-        return button;
-    }
-
-    internal static T Controller<T>(GameObject input, string inputField, MonoBehaviour source, params AtomicObject[] targets)
-        where T : BaseController
-    {
-        var controller = input.AddComponent<T>();
-        Host.Set(controller, inputField, source);
-        Host.Set(controller, "targets", targets);
-        return controller;
-    }
-
     [Fact]
     public void HeldKeysMoveSprintAndTurnTheCharacter()
     {

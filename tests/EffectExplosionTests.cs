@@ -14,14 +14,8 @@ public class EffectExplosionTests : EffectSceneTest
 
     private static TransformExplosionForRigidBodyEffect Explosion(params object[] fields)
     {
-        var explosion = Make<TransformExplosionForRigidBodyEffect>("radius", 5f, "delay", 0.5f,
-            "explosionPrefabEffects", new[] { EngineHost.Prefab("Fire") });
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            Host.Set(explosion, (string)fields[i], fields[i + 1]);
-        }
-
-        return explosion;
+        return Set(Make<TransformExplosionForRigidBodyEffect>("radius", 5f, "delay", 0.5f,
+            "explosionPrefabEffects", new[] { EngineHost.Prefab("Fire") }), fields);
     }
 
     [Fact]

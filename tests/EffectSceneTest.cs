@@ -9,13 +9,7 @@ public abstract class EffectSceneTest : SceneTest
     /// <summary>A serialized object with the given field, value pairs.</summary>
     protected static T Make<T>(params object[] fields) where T : new()
     {
-        var made = new T();
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            Host.Set(made, (string)fields[i], fields[i + 1]);
-        }
-
-        return made;
+        return Set(new T(), fields);
     }
 
     /// <summary>A host that applies the effect to its target (itself unless given) when it is enabled.</summary>
@@ -59,12 +53,5 @@ public abstract class EffectSceneTest : SceneTest
         go.transform.position = position;
         go.AddComponent<BoxCollider>().isTrigger = true;
         return go.AddComponent<T>();
-    }
-
-    protected static Character Player(Vector3 position)
-    {
-        Level.Floor();
-        Level.Sounds();
-        return Level.Player(position);
     }
 }

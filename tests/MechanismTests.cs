@@ -10,9 +10,7 @@ public class MechanismTests : SceneTest
     [Fact]
     public void CharacterEnteringTheZoneOpensTheDoorAndLeavingItClosesIt()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         DoorMoveMechanism door = SlidingDoor(1f);
         TriggerMechanism zone = Zone(door, new[] { "TypeCharacter" });
         var events = Record(zone, "onActivateMechanism", "onDeactivateMechanism");
@@ -117,8 +115,8 @@ public class MechanismTests : SceneTest
     [Fact]
     public void LeverPushedByTheCharacterMovesAndReportsItsState()
     {
-        Character character = InteractScene.Player();
-        PassiveInteract handle = InteractScene.Passive(new Vector3(0f, 1f, 0.8f), InteractObjectEnum.InteractPushWall);
+        Character character = InteractPlayer();
+        PassiveInteract handle = Passive(new Vector3(0f, 1f, 0.8f), InteractObjectEnum.InteractPushWall);
         SwitchPushButtonMechanism lever = Lever();
         Host.Get<UnityEvent<PassiveInteractData>>(handle, "onPassiveInteract").AddListener(_ => lever.ActivateMechanism());
         var events = Record(lever, "onStateOn", "onStateOff");
@@ -126,8 +124,8 @@ public class MechanismTests : SceneTest
 
         for (int i = 0; i < 2; i++)
         {
-            InteractScene.Press(KeyCode.E);
-            InteractScene.Clip(character, "IsAnimationBegin", "IsAnimationTrigger", "IsAnimationEnd");
+            Press(KeyCode.E);
+            Clip(character, "IsAnimationBegin", "IsAnimationTrigger", "IsAnimationEnd");
             EngineHost.Seconds(0.6f);
             Assert.Equal(i == 0 ? 0.5f : 0f, Host.Get<Transform>(lever, "pushTarget").localPosition.y, 2);
         }

@@ -12,7 +12,7 @@ public class PuzzleTests : SceneTest
     [Fact]
     public void KeysSetToTheCombinationUnlockTheLockAndFreezeTheKeys()
     {
-        Character character = InteractScene.Player();
+        Character character = InteractPlayer();
         KeyMechanism[] keys = { Key(0, 3, 0), Key(0, 3, 0) };
         PassiveInteract[] handles = { Handle(keys[0]), Handle(keys[1]) };
         LockMechanism keyLock = Lock((2, keys[0]), (1, keys[1]));

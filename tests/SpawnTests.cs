@@ -3,7 +3,6 @@ using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;
 using Xunit;
-using static ControlsTests;
 
 public class SpawnTests : SceneTest
 {
@@ -199,13 +198,5 @@ public class SpawnTests : SceneTest
         Press(KeyCode.Return);
         Assert.NotSame(aimedFrom, manager.characterSpawned);
         Assert.True(Vector3.Distance(new Vector3(20f, 1f, -2.04f), manager.characterSpawned.transform.position) < 0.05f);
-    }
-
-    private static void Press(KeyCode key)
-    {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame();
-        EngineHost.SetKey(key, false);
-        EngineHost.Frame();
     }
 }

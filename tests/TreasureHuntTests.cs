@@ -12,7 +12,7 @@ public class TreasureHuntTests : SceneTest
     [Fact]
     public void TreasuresPickedByTheCharacterAreCountedAndTimed()
     {
-        Character character = InteractScene.Player();
+        Character character = InteractPlayer();
         var level = new GameObject("Level");
         level.SetActive(false);
         Game(level.transform, out TextMeshProUGUI[] texts);
@@ -29,8 +29,8 @@ public class TreasureHuntTests : SceneTest
 
         for (int i = 0; i < 2; i++)
         {
-            InteractScene.Press(KeyCode.E);
-            InteractScene.Clip(character, "IsAnimationBegin", "IsAnimationTrigger", "IsAnimationEnd");
+            Press(KeyCode.E);
+            Clip(character, "IsAnimationBegin", "IsAnimationTrigger", "IsAnimationEnd");
         }
 
         Assert.Equal(new[] { "2", "2", "3", "01:05" }, new[] { texts[0].text, texts[1].text, texts[2].text, texts[3].text });
@@ -97,7 +97,7 @@ public class TreasureHuntTests : SceneTest
 
     private static PassiveInteractPickupGround Pickup(Vector3 position, Transform parent)
     {
-        PassiveInteract passive = InteractScene.Passive(position, InteractObjectEnum.InteractPickupGround, parent);
+        PassiveInteract passive = Passive(position, InteractObjectEnum.InteractPickupGround, parent);
         return passive.gameObject.AddComponent<PassiveInteractPickupGround>();
     }
 }
