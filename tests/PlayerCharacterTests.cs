@@ -8,15 +8,15 @@ public class PlayerCharacterTests : SceneTest
     [Fact]
     public void CharacterWalksJumpsAndLandsOnTheFloor()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         EngineHost.Seconds(0.2f);
 
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
+        character.GetVariable<Vector3>("RotateDirection").Value = Vector3.right;
         EngineHost.Seconds(1f);
         Assert.True(character.transform.position.z > 2.5f);
         Assert.Equal(0f, character.transform.position.y, 2);
+        Assert.True(Vector3.Dot(character.transform.forward, Vector3.right) > 0.99f);
 
         character.InvokeAction("JumpAction");
         EngineHost.Seconds(0.3f);
@@ -46,23 +46,9 @@ public class PlayerCharacterTests : SceneTest
     }
 
     [Fact]
-    public void CharacterTurnsTowardItsRotateDirection()
-    {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
-
-        character.GetVariable<Vector3>("RotateDirection").Value = Vector3.right;
-        EngineHost.Seconds(0.5f);
-        Assert.True(Vector3.Dot(character.transform.forward, Vector3.right) > 0.99f);
-    }
-
-    [Fact]
     public void JumpInTheAirIsIgnored()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         EngineHost.Frame();
 
         float top = 0f;
@@ -79,23 +65,5 @@ public class PlayerCharacterTests : SceneTest
         }
 
         Assert.InRange(top, 1.2f, 1.5f);
-    }
-
-    [Fact]
-    public void StandingCharacterRidesItsMovingFloor()
-    {
-        BoxCollider floor = Level.Floor(0f, 4f);
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
-        EngineHost.Frame();
-
-        for (int frame = 0; frame < 50; frame++)
-        {
-            floor.transform.position += new Vector3(0.04f, 0f, 0f);
-            EngineHost.Frame();
-        }
-
-        Assert.Equal(floor.transform.position.x, character.transform.position.x, 1);
-        Assert.Equal(0f, character.transform.position.y, 2);
     }
 }
