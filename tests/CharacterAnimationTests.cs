@@ -45,27 +45,4 @@ public class CharacterAnimationTests : SceneTest
         Assert.False(character.core.blockingComponent.IsBlocked.Value);
     }
 
-    [Fact]
-    public void PushInteractionHappensAtTheAnimationTrigger()
-    {
-        Character character = Player();
-        var wall = new GameObject("Wall");
-        wall.SetActive(false);
-        wall.transform.position = new Vector3(0f, 0.5f, 1.2f);
-        wall.AddComponent<BoxCollider>();
-        var passive = wall.AddComponent<PassiveInteract>();
-        Host.Set(passive, "passiveInteractComponent.interactObjectEnum", new AtomicValue<InteractObjectEnum>(InteractObjectEnum.InteractPushWall));
-        wall.SetActive(true);
-        object pushedBy = null;
-        passive.OnPassiveInteract += (sender, data) => pushedBy = data.target;
-        EngineHost.Frame();
-
-        character.InvokeAction("ActiveInteractAction");
-        Assert.True(character.GetComponent<Animator>().GetBool(Animator.StringToHash("PushTrigger")));
-        Assert.Null(pushedBy);
-
-        character.GetComponent<AnimatorDispatcher>().AnimatorEvent("IsAnimationTrigger");
-        Assert.Same(character, pushedBy);
-        Assert.NotNull(CharacterSoundTests.Playing("characterPush"));
-    }
 }

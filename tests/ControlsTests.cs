@@ -65,13 +65,7 @@ public class ControlsTests : SceneTest
     public void PressedKeysMakeTheCharacterJumpAndInteract()
     {
         Character character = Player();
-        var wall = new GameObject("Wall");
-        wall.SetActive(false);
-        wall.transform.position = new Vector3(0f, 0.5f, 1.2f);
-        wall.AddComponent<BoxCollider>();
-        Host.Set(wall.AddComponent<PassiveInteract>(), "passiveInteractComponent.interactObjectEnum.value",
-            InteractObjectEnum.InteractPushWall);
-        wall.SetActive(true);
+        Passive(new Vector3(0f, 1f, 0.8f), InteractObjectEnum.InteractPushWall);
         var input = new GameObject("Input");
         input.SetActive(false);
         Controller<JumpController>(input, "jumpInput", Button(input, KeyCode.Space), character);

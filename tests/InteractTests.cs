@@ -32,9 +32,11 @@ public class InteractTests : SceneTest
         Assert.True(character.GetComponent<Animator>().GetBool(Animator.StringToHash("PushTrigger")));
         Assert.Null(used);
 
-        Clip(character, "IsAnimationBegin", "IsAnimationTrigger", "IsAnimationEnd");
+        Clip(character, "IsAnimationBegin");
+        character.GetComponent<AnimatorDispatcher>().AnimatorEvent("IsAnimationTrigger");
         Assert.Same(character, used.target);
         Assert.Equal(1, used.stateInt);
+        Assert.NotNull(CharacterSoundTests.Playing("characterPush"));
         Assert.Equal(new[] { false }, relayed);
     }
 
