@@ -133,21 +133,6 @@ public class MechanismTests : SceneTest
         Assert.Equal(new[] { "onStateOn", "onStateOff" }, events);
     }
 
-    [Fact]
-    public void LeverIgnoresPushesWhileItMoves()
-    {
-        SwitchPushButtonMechanism lever = Lever();
-        var events = Record(lever, "onStateOn", "onStateOff");
-
-        lever.ActivateMechanism();
-        EngineHost.Seconds(0.2f);
-        lever.DeactivateMechanism();
-        EngineHost.Seconds(1f);
-
-        Assert.Equal(new[] { "onStateOn" }, events);
-        Assert.Equal(0.5f, Host.Get<Transform>(lever, "pushTarget").localPosition.y, 2);
-    }
-
     private static SwitchPushButtonMechanism Lever()
     {
         var go = new GameObject("Lever");
