@@ -41,7 +41,7 @@ public class EffectHealthTests : EffectSceneTest
     [Fact]
     public void HealingRestoresTickByTickUpToTheMaximum()
     {
-        var character = Player(Vector3.zero);
+        var character = Player();
         character.GetAction<TakeDamageArgs>("TakeDamageAction").Invoke(new TakeDamageArgs(50));
         Touch(character, Make<HealthRestoreMechanicEffect>("timeDuration", 3, "frequencyRestore", 30));
 

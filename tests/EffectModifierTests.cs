@@ -44,12 +44,15 @@ public class EffectModifierTests : EffectSceneTest
     [Fact]
     public void TimedArmorHalvesDamageUntilItsTimerEnds()
     {
-        var character = Player(Vector3.zero);
+        var character = Player();
         var timer = Make<TimeDown>("duration", 1f, "currentTime", 1f);
         var pickup = Trigger<CompositePrefabPickupableEffector>(Vector3.zero);
         Host.Set(pickup, "effectPrefab", Composite(new ArmorMechanicEffect(), Make<TimeDownMechanicEffect>("timeDown", timer)));
+        Host.Set(pickup, "destroyOnApply", true);
         pickup.gameObject.SetActive(true);
         EngineHost.Frame();
+        Assert.False(pickup);
+        Assert.NotNull(character.transform.GetChild(0).GetComponent<CompositeEffect>());
         var hit = character.GetAction<TakeDamageArgs>("TakeDamageAction");
         var health = character.Get<Health>("Health").currentHealth;
 

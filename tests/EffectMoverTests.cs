@@ -43,7 +43,7 @@ public class EffectMoverTests : EffectSceneTest
     [Fact]
     public void APushPadShovesTheCharacterThenHoldsItStillUntilTheEffectEnds()
     {
-        var character = Player(Vector3.zero);
+        var character = Player();
         var pad = Trigger<CompositePrefabPickupableEffector>(Vector3.zero);
         Host.Set(pad, "effectPrefab", Composite(new LineFrictionMotionEffect(),
             Make<TimeDownMechanicEffect>("timeDown", Make<TimeDown>("duration", 1.5f, "currentTime", 1.5f))));

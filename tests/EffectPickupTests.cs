@@ -20,7 +20,7 @@ public class EffectPickupTests : EffectSceneTest
     [Fact]
     public void WalkingIntoAPickupAppliesItsEffectAndHidesIt()
     {
-        var character = Player(Vector3.zero);
+        var character = Player();
         var pickup = Trigger<ScriptablePickupableEffector>(new Vector3(0f, 0.5f, 2f));
         Host.Set(pickup, "effect", Haste());
         Host.Set(pickup, "hideOnApply", true);
@@ -35,7 +35,7 @@ public class EffectPickupTests : EffectSceneTest
     [Fact]
     public void APlainPickupTouchedTwiceAppliesItsOneEffectOnce()
     {
-        var character = Player(Vector3.zero);
+        var character = Player();
         var pickup = Trigger<PlainPickupableEffector>(Vector3.zero);
         Host.Set(pickup, "effect", new ArmorMechanicEffect());
         pickup.gameObject.SetActive(true);
@@ -65,28 +65,12 @@ public class EffectPickupTests : EffectSceneTest
         Assert.Equal(3.5f, Speed(character));
     }
 
-    [Fact]
-    public void ACompositePickupGivesTheToucherItsOwnInstanceAndIsDestroyed()
-    {
-        var character = Player(Vector3.zero);
-        var pickup = Trigger<CompositePrefabPickupableEffector>(Vector3.zero);
-        Host.Set(pickup, "effectPrefab", Composite(new ArmorMechanicEffect()));
-        Host.Set(pickup, "destroyOnApply", true);
-        pickup.gameObject.SetActive(true);
-        EngineHost.Frame();
-
-        Assert.False(pickup);
-        Assert.NotNull(character.transform.GetChild(0).GetComponent<CompositeEffect>());
-        character.GetAction<TakeDamageArgs>("TakeDamageAction").Invoke(new TakeDamageArgs(20));
-        Assert.Equal(90, character.Get<Health>("Health").currentHealth.Value);
-    }
-
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void AnEffectorAppliesToItsTargetOnStartAndDiscardsOnlyFromOneWithAnEffectManager(bool character)
     {
-        AtomicBehaviour target = character ? Player(Vector3.zero) : new GameObject("Box").AddComponent<AtomicBehaviour>();
+        AtomicBehaviour target = character ? Player() : new GameObject("Box").AddComponent<AtomicBehaviour>();
         var go = new GameObject("Effector");
         go.SetActive(false);
         var effector = go.AddComponent<CompositePrefabEffector>();

@@ -17,7 +17,7 @@ public class EffectSkinTests : EffectSceneTest
     [Fact]
     public void AGhostPickupSwapsTheMaterialAndHidesTheBodyUntilItsTimerEnds()
     {
-        var character = Player(Vector3.zero);
+        var character = Player();
         var body = Body(character);
         var pickup = Trigger<CompositePrefabPickupableEffector>(Vector3.zero);
         Host.Set(pickup, "effectPrefab", Composite(
