@@ -20,7 +20,7 @@ public class SpawnTests : SceneTest
         return character;
     }
 
-    private static SpawnCharacterManager Manager(float respawnDelay = 3f)
+    internal static SpawnCharacterManager Manager(float respawnDelay = 3f)
     {
         Level.Floor();
         Level.Sounds();

@@ -11,19 +11,13 @@ public class StateStorageTests : SceneTest
     {
         SpawnCharacterPoint point = SpawnScene();
         var crate = new GameObject("Crate");
-        crate.SetActive(false);
         crate.transform.position = new Vector3(1f, 2f, 3f);
         var body = crate.AddComponent<Rigidbody>();
         body.isKinematic = true;
-        var storage = crate.AddComponent<StateStorage>();
-        Host.Set(storage, "target", crate.transform);
-        foreach (string state in new[] { "statePosition", "stateEulerAngles", "stateRigidBodyUseGravity", "stateRigidBodyIsKinematic", "autoResetOnCharacterSpawned" })
-        {
-            Host.Set(storage, state, true);
-        }
+        StateStorage storage = Storage(crate.transform, "statePosition", "stateEulerAngles", "stateRigidBodyUseGravity",
+            "stateRigidBodyIsKinematic", "autoResetOnCharacterSpawned");
         int resets = 0;
         Host.Get<UnityEngine.Events.UnityEvent>(storage, "onResetState").AddListener(() => resets++);
-        crate.SetActive(true);
 
         crate.transform.position = new Vector3(5f, 0f, 0f);
         crate.transform.eulerAngles = new Vector3(0f, 90f, 0f);
@@ -104,39 +98,7 @@ public class StateStorageTests : SceneTest
 
     private static SpawnCharacterPoint SpawnScene()
     {
-        Level.Floor();
-        Level.Sounds();
-        var prefab = EngineHost.Prefab("Player");
-        var character = prefab.AddComponent<Character>();
-        Host.Set(character, "config", ScriptableObject.CreateInstance<CharacterConfig>());
-        Host.Set(character, "anim.animator", prefab.AddComponent<Animator>());
-        Host.Set(character, "anim.animatorDispatcher", prefab.AddComponent<AnimatorDispatcher>());
-
-        var topDownCamera = new GameObject("TopDownCamera").AddComponent<CinemachineVirtualCamera>();
-        var thirdPersonCamera = new GameObject("ThirdPersonCamera").AddComponent<CinemachineFreeLook>();
-        var game = new GameObject("Game");
-        game.SetActive(false);
-        var cameras = game.AddComponent<SelectorInputController>();
-        Host.Set(cameras, "transformCameras", new[] { topDownCamera.transform, thirdPersonCamera.transform });
-        var direction = game.AddComponent<KeyboardInputDirection>();
-        var button = game.AddComponent<KeyboardInputButton>();
-        var manager = game.AddComponent<SpawnCharacterManager>();
-        Host.Set(manager, "characterPrefab", character);
-        Host.Set(manager, "topDownCamera", topDownCamera);
-        Host.Set(manager, "thirdPersonCamera", thirdPersonCamera);
-        Host.Set(manager, "selectorInputCameraController", cameras);
-        var moveController = game.AddComponent<MoveController>();
-        var rotateController = game.AddComponent<RotateController>();
-        Host.Set(moveController, "moveInput", direction);
-        Host.Set(rotateController, "moveInput", direction);
-        Host.Set(manager, "moveController", moveController);
-        Host.Set(manager, "rotateController", rotateController);
-        Host.Set(manager, "jumpController", game.AddComponent<JumpController>());
-        Host.Set(manager, "interactController", game.AddComponent<InteractController>());
-        Host.Set(manager, "jumpController.jumpInput", button);
-        Host.Set(manager, "interactController.interactInput", button);
-        game.SetActive(true);
-
+        SpawnTests.Manager();
         return new GameObject("SpawnPoint").AddComponent<SpawnCharacterPoint>();
     }
 }
