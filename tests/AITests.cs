@@ -257,16 +257,10 @@ public class AITests : SceneTest
 
     private static AtomicCharacter Enemy(SkinnedMeshRenderer renderer)
     {
-        var go = new GameObject("Enemy");
-        go.SetActive(false);
-        go.layer = 9;
-        var enemy = go.AddComponent<AtomicCharacter>();
-        go.GetComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
-        var weapon = go.AddComponent<AtomicCharacterWeapon>();
-        Set(weapon, "atomicCharacter", enemy, "animatorRoot", go.AddComponent<Animator>());
-        Set(enemy, "anim.animator", weapon.GetComponent<Animator>(), "anim.animatorDispatcher", go.AddComponent<AnimatorDispatcher>(),
-            "input.weapon", weapon, "view.skinnedMeshRenderer", renderer);
-        go.SetActive(true);
+        AtomicCharacter enemy = Set(WeaponTests.Character(), "view.skinnedMeshRenderer", renderer);
+        enemy.gameObject.layer = 9;
+        enemy.GetComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+        enemy.gameObject.SetActive(true);
         return enemy;
     }
 
@@ -373,15 +367,5 @@ public class AITests : SceneTest
     private static T Asset<T>() where T : ScriptableObject
     {
         return ScriptableObject.CreateInstance<T>();
-    }
-
-    private static T Set<T>(T target, params object[] fields)
-    {
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            global::Host.Set(target, (string)fields[i], fields[i + 1]);
-        }
-
-        return target;
     }
 }

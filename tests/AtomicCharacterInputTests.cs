@@ -69,17 +69,8 @@ public class AtomicCharacterInputTests : SceneTest
     private static AtomicCharacter ControlledPlayer(Vector3 cameraAngles)
     {
         Level.Floor();
-        var player = new GameObject("AtomicCharacter");
-        player.SetActive(false);
-        var character = player.AddComponent<AtomicCharacter>();
-        var animator = player.AddComponent<Animator>();
-        Host.Set(character, "anim.animator", animator);
-        Host.Set(character, "anim.animatorDispatcher", player.AddComponent<AnimatorDispatcher>());
-        var weapon = player.AddComponent<AtomicCharacterWeapon>();
-        Host.Set(weapon, "atomicCharacter", character);
-        Host.Set(weapon, "animatorRoot", animator);
-        Host.Set(character, "input.weapon", weapon);
-        player.SetActive(true);
+        AtomicCharacter character = WeaponTests.Character();
+        character.gameObject.SetActive(true);
 
         var camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         camera.transform.position = new Vector3(0f, 10f, 0f);

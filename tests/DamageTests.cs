@@ -63,7 +63,7 @@ public class DamageTests : SceneTest
         Assert.Same(target, reported);
     }
 
-    private static LifeCommon Target(Vector3 position)
+    internal static LifeCommon Target(Vector3 position)
     {
         var target = new GameObject("Target");
         target.transform.position = position;

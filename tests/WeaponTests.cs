@@ -136,9 +136,8 @@ public class WeaponTests : SceneTest
     /// The motor character as a scene holds it, not yet awake: its animator and animation event dispatcher, the right
     /// hand bone at chest height ahead of its capsule, and its weapons, whose prefabs wait in the rack.
     /// </summary>
-    private static AtomicCharacter Character(params WeaponConfig[] items)
+    internal static AtomicCharacter Character(params WeaponConfig[] items)
     {
-        Level.Floor();
         var player = new GameObject("AtomicCharacter");
         player.SetActive(false);
         var character = player.AddComponent<AtomicCharacter>();
@@ -197,10 +196,7 @@ public class WeaponTests : SceneTest
 
     private static LifeCommon Target()
     {
-        var target = new GameObject("Target");
-        target.transform.position = new Vector3(0f, 1f, 2.5f);
-        target.AddComponent<BoxCollider>();
-        return target.AddComponent<LifeCommon>();
+        return DamageTests.Target(new Vector3(0f, 1f, 2.5f));
     }
 
     private static int AmmoLeft()
