@@ -3,7 +3,6 @@ using AIModule;
 using Atomic.Extensions;
 using Game.Engine;
 using Plugins.PhysicEngine;
-using Plugins.SystemExt;
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,3 @@
-using Atomic.Elements;
 using Atomic.Extensions;
 using AtomicExt.Components;
 using Game.Engine;

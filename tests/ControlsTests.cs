@@ -1,5 +1,3 @@
-using Atomic.Extensions;
-using Atomic.Objects;
 using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Atomic.Behaviours;
 using Atomic.Elements;
 using Atomic.Extensions;
 using Game.Engine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Atomic.Extensions;
-using Atomic.Objects;
 using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;

@@ -1,6 +1,4 @@
-using Cinemachine;
 using Game.Engine;
-using Plugins.SystemExt;
 using UnityEngine;
 using Xunit;
 
