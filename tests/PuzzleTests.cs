@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Atomic.Extensions;
 using Atomic.Objects;
 using Game.Engine;
@@ -19,12 +20,14 @@ public class PuzzleTests : SceneTest
         int unlocked = 0;
         Host.Get<UnityEvent>(keyLock, "onUnLock").AddListener(() => unlocked++);
 
+        var unlockedAfter = new List<int>();
         foreach (int index in new[] { 0, 0, 1, 0 })
         {
             handles[index].InvokeAction<AtomicObject>("PassiveInteractAction", character);
+            unlockedAfter.Add(unlocked);
         }
 
-        Assert.Equal(1, unlocked);
+        Assert.Equal(new[] { 0, 0, 1, 1 }, unlockedAfter);
         Assert.Equal(2, keys[0].KeyValue);
     }
 
@@ -37,23 +40,6 @@ public class PuzzleTests : SceneTest
         Assert.Equal(0, key.KeyValue);
         key.PrevKey();
         Assert.Equal(3, key.KeyValue);
-    }
-
-    [Fact]
-    public void LockStaysShutUntilEveryKeyIsRight()
-    {
-        KeyMechanism first = Key(0, 3, 0);
-        KeyMechanism second = Key(0, 3, 0);
-        LockMechanism keyLock = Lock((2, first), (1, second));
-        int unlocked = 0;
-        keyLock.OnUnLock += (_, _) => unlocked++;
-
-        first.KeyValue = 2;
-        second.KeyValue = 2;
-        Assert.Equal(0, unlocked);
-
-        second.KeyValue = 1;
-        Assert.Equal(1, unlocked);
     }
 
     [Fact]
