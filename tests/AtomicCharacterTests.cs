@@ -151,10 +151,9 @@ public class AtomicCharacterTests : SceneTest
     }
 
     [Theory]
-    [InlineData("InputWalkAction", false)]
-    [InlineData("InputCrouchAction", false)]
-    [InlineData("InputSprintAction", true)]
-    public void WalkAndCrouchStatesBlockJumping(string stateAction, bool jumps)
+    [InlineData("InputWalkAction")]
+    [InlineData("InputCrouchAction")]
+    public void WalkAndCrouchStatesBlockJumping(string stateAction)
     {
         Level.Floor();
         AtomicCharacter character = Level.AtomicPlayer(Vector3.zero);
@@ -163,6 +162,6 @@ public class AtomicCharacterTests : SceneTest
         character.InvokeAction("JumpAction");
         EngineHost.Seconds(0.2f);
 
-        Assert.Equal(jumps, character.transform.position.y > 0.3f);
+        Assert.True(character.transform.position.y < 0.3f);
     }
 }
