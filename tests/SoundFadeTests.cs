@@ -10,7 +10,7 @@ public class SoundFadeTests : SceneTest
     public void VolumeRisesTowardsTheCentreAndTheSoundStopsOutside()
     {
         AudioSource speaker = Speaker();
-        Character character = Level.Player(new Vector3(0f, 0f, -8f));
+        Character character = Player(new Vector3(0f, 0f, -8f));
         EngineHost.Seconds(0.2f);
         Assert.False(speaker.isPlaying);
 
@@ -31,7 +31,7 @@ public class SoundFadeTests : SceneTest
     public void VolumeFollowsTheCharacterNotOtherBodiesInTheZone()
     {
         AudioSource speaker = Speaker();
-        Level.Player(new Vector3(0f, 0f, -3.5f));
+        Player(new Vector3(0f, 0f, -3.5f));
         var crate = new GameObject("Crate").AddComponent<BoxCollider>();
         crate.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         crate.transform.position = new Vector3(0f, 0.5f, 0f);
@@ -56,8 +56,6 @@ public class SoundFadeTests : SceneTest
 
     private static AudioSource Speaker()
     {
-        Level.Floor();
-        Level.Sounds();
         var speaker = new GameObject("Speaker");
         speaker.SetActive(false);
         var fade = speaker.AddComponent<SoundFadeSphereTrigger>();
