@@ -11,8 +11,6 @@ using Xunit;
 
 public class WeaponTests : SceneTest
 {
-    private static readonly int WeaponMode = Animator.StringToHash("WeaponMode");
-
     [Fact]
     public void WeaponsAreEquippedAndCycledAndTheGroupFollows()
     {
@@ -60,7 +58,7 @@ public class WeaponTests : SceneTest
         character.InvokeAction("InputWeaponAttackAction");
         Assert.Equal(0, AmmoLeft());
         Assert.Equal(1, BulletsFlying());
-        Assert.Equal(1f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(1f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
     }
 
     [Fact]
@@ -81,10 +79,10 @@ public class WeaponTests : SceneTest
         clip.AnimatorEvent("HitEnd");
         clip.AnimatorEvent("AnimationEnd");
         Assert.Equal(98, target.lifeComponent.health.currentHealth.Value);
-        Assert.Equal(1f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(1f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
 
         character.InvokeAction("InputWeaponAttackAction");
-        Assert.Equal(2f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(2f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
     }
 
     [Fact]
@@ -97,7 +95,7 @@ public class WeaponTests : SceneTest
         character.InvokeAction("InputWeaponSelectAction");
         character.InvokeAction("InputWeaponAttackAction");
         Assert.Equal(GroupFsmStateEnum.GroupDefaultState, character.fsm.groupFsmState.Value);
-        Assert.Equal(0f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(0f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
     }
 
     [Fact]
