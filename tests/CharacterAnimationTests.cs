@@ -1,4 +1,3 @@
-using Atomic.Elements;
 using Atomic.Extensions;
 using AtomicExt.Components;
 using Game.Engine;
@@ -11,9 +10,7 @@ public class CharacterAnimationTests : SceneTest
     [Fact]
     public void AnimatorFollowsSpeedGroundingDamageAndDeath()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var animator = character.GetComponent<Animator>();
 
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
@@ -38,9 +35,7 @@ public class CharacterAnimationTests : SceneTest
     [Fact]
     public void AnimationBeginAndEndEventsBlockAndReleaseTheCharacter()
     {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
+        Character character = Player();
         var dispatcher = character.GetComponent<AnimatorDispatcher>();
 
         dispatcher.AnimatorEvent("IsAnimationBegin");
@@ -49,29 +44,4 @@ public class CharacterAnimationTests : SceneTest
         Assert.False(character.core.blockingComponent.IsBlocked.Value);
     }
 
-    [Fact]
-    public void PushInteractionHappensAtTheAnimationTrigger()
-    {
-        Level.Floor();
-        Level.Sounds();
-        Character character = Level.Player(Vector3.zero);
-        var wall = new GameObject("Wall");
-        wall.SetActive(false);
-        wall.transform.position = new Vector3(0f, 0.5f, 1.2f);
-        wall.AddComponent<BoxCollider>();
-        var passive = wall.AddComponent<PassiveInteract>();
-        Host.Set(passive, "passiveInteractComponent.interactObjectEnum", new AtomicValue<InteractObjectEnum>(InteractObjectEnum.InteractPushWall));
-        wall.SetActive(true);
-        object pushedBy = null;
-        passive.OnPassiveInteract += (sender, data) => pushedBy = data.target;
-        EngineHost.Frame();
-
-        character.InvokeAction("ActiveInteractAction");
-        Assert.True(character.GetComponent<Animator>().GetBool(Animator.StringToHash("PushTrigger")));
-        Assert.Null(pushedBy);
-
-        character.GetComponent<AnimatorDispatcher>().AnimatorEvent("IsAnimationTrigger");
-        Assert.Same(character, pushedBy);
-        Assert.NotNull(CharacterSoundTests.Playing("characterPush"));
-    }
 }

@@ -1,5 +1,3 @@
-using Atomic.Extensions;
-using Atomic.Objects;
 using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;
@@ -7,29 +5,6 @@ using Xunit;
 
 public class ControlsTests : SceneTest
 {
-    internal static Character Player()
-    {
-        Level.Floor();
-        Level.Sounds();
-        return Level.Player(Vector3.zero);
-    }
-
-    internal static KeyboardInputButton Button(GameObject input, KeyCode key)
-    {
-        var button = input.AddComponent<KeyboardInputButton>();
-        Host.Set(button, "key", key);
-        return button;
-    }
-
-    internal static T Controller<T>(GameObject input, string inputField, MonoBehaviour source, params AtomicObject[] targets)
-        where T : BaseController
-    {
-        var controller = input.AddComponent<T>();
-        Host.Set(controller, inputField, source);
-        Host.Set(controller, "targets", targets);
-        return controller;
-    }
-
     [Fact]
     public void HeldKeysMoveSprintAndTurnTheCharacter()
     {
@@ -88,13 +63,7 @@ public class ControlsTests : SceneTest
     public void PressedKeysMakeTheCharacterJumpAndInteract()
     {
         Character character = Player();
-        var wall = new GameObject("Wall");
-        wall.SetActive(false);
-        wall.transform.position = new Vector3(0f, 0.5f, 1.2f);
-        wall.AddComponent<BoxCollider>();
-        Host.Set(wall.AddComponent<PassiveInteract>(), "passiveInteractComponent.interactObjectEnum.value",
-            InteractObjectEnum.InteractPushWall);
-        wall.SetActive(true);
+        Passive(new Vector3(0f, 1f, 0.8f), InteractObjectEnum.InteractPushWall);
         var input = new GameObject("Input");
         input.SetActive(false);
         Controller<JumpController>(input, "jumpInput", Button(input, KeyCode.Space), character);

@@ -11,8 +11,6 @@ using Xunit;
 
 public class WeaponTests : SceneTest
 {
-    private static readonly int WeaponMode = Animator.StringToHash("WeaponMode");
-
     [Fact]
     public void WeaponsAreEquippedAndCycledAndTheGroupFollows()
     {
@@ -60,7 +58,7 @@ public class WeaponTests : SceneTest
         character.InvokeAction("InputWeaponAttackAction");
         Assert.Equal(0, AmmoLeft());
         Assert.Equal(1, BulletsFlying());
-        Assert.Equal(1f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(1f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
     }
 
     [Fact]
@@ -81,10 +79,10 @@ public class WeaponTests : SceneTest
         clip.AnimatorEvent("HitEnd");
         clip.AnimatorEvent("AnimationEnd");
         Assert.Equal(98, target.lifeComponent.health.currentHealth.Value);
-        Assert.Equal(1f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(1f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
 
         character.InvokeAction("InputWeaponAttackAction");
-        Assert.Equal(2f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(2f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
     }
 
     [Fact]
@@ -97,7 +95,7 @@ public class WeaponTests : SceneTest
         character.InvokeAction("InputWeaponSelectAction");
         character.InvokeAction("InputWeaponAttackAction");
         Assert.Equal(GroupFsmStateEnum.GroupDefaultState, character.fsm.groupFsmState.Value);
-        Assert.Equal(0f, character.anim.animator.GetFloat(WeaponMode));
+        Assert.Equal(0f, character.anim.animator.GetFloat(AnimatorAPI.WeaponMode));
     }
 
     [Fact]
@@ -136,9 +134,8 @@ public class WeaponTests : SceneTest
     /// The motor character as a scene holds it, not yet awake: its animator and animation event dispatcher, the right
     /// hand bone at chest height ahead of its capsule, and its weapons, whose prefabs wait in the rack.
     /// </summary>
-    private static AtomicCharacter Character(params WeaponConfig[] items)
+    internal static AtomicCharacter Character(params WeaponConfig[] items)
     {
-        Level.Floor();
         var player = new GameObject("AtomicCharacter");
         player.SetActive(false);
         var character = player.AddComponent<AtomicCharacter>();
@@ -197,10 +194,7 @@ public class WeaponTests : SceneTest
 
     private static LifeCommon Target()
     {
-        var target = new GameObject("Target");
-        target.transform.position = new Vector3(0f, 1f, 2.5f);
-        target.AddComponent<BoxCollider>();
-        return target.AddComponent<LifeCommon>();
+        return DamageTests.Target(new Vector3(0f, 1f, 2.5f));
     }
 
     private static int AmmoLeft()
