@@ -42,13 +42,13 @@ public class MenuTests : SceneTest
         Assert.True(items[0].selectedItemImage.gameObject.activeSelf);
         Assert.False(items[1].selectedItemImage.gameObject.activeSelf);
 
-        items[1].OnPointerEnter(new PointerEventData());
+        ((IPointerEnterHandler)items[1]).OnPointerEnter(new PointerEventData());
         Assert.False(items[0].selectedItemImage.gameObject.activeSelf);
         Assert.True(items[0].itemImage.gameObject.activeSelf);
         Assert.True(items[1].selectedItemImage.gameObject.activeSelf);
         Assert.False(items[1].itemImage.gameObject.activeSelf);
 
-        items[1].OnPointerClick(new PointerEventData());
+        ((IPointerClickHandler)items[1]).OnPointerClick(new PointerEventData());
         Assert.Equal(new[] { "onClick quit", "key quit" }, clicks);
     }
 
