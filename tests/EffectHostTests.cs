@@ -1,5 +1,6 @@
 using Atomic.Extensions;
 using Game.Engine;
+using Plugins.SystemExt;
 using UnityEngine;
 using Xunit;
 
@@ -36,5 +37,16 @@ public class EffectHostTests : EffectSceneTest
         host.enabled = true;
         EngineHost.Seconds(1f);
         Assert.InRange(door.transform.eulerAngles.y, 176f, 180.5f);
+    }
+
+    [Fact]
+    public void DirectionMoverRunsItsTimedEffectAndDiscardsTheCompletedComposite()
+    {
+        var cart = new GameObject("Cart");
+        Mover(cart, new Vector3(0f, 0f, -1f), Make<LineMoverEffect>("speed", 2f),
+            Make<TimeDownMechanicEffect>("timeDown", Make<TimeDown>("duration", 1f, "currentTime", 1f)));
+        EngineHost.Seconds(2f);
+        Assert.Equal(-2f, cart.transform.position.z, 1);
+        Assert.Equal(0, cart.transform.childCount);
     }
 }

@@ -1,4 +1,3 @@
-using Atomic.Elements;
 using Atomic.Extensions;
 using Game.Engine;
 using Plugins.SystemExt;
@@ -7,19 +6,6 @@ using Xunit;
 
 public class EffectMoverTests : EffectSceneTest
 {
-    private static MoveDirectionMechanism Mover(GameObject go, Vector3 direction, params IEffect[] effects)
-    {
-        go.SetActive(false);
-        var mover = go.AddComponent<MoveDirectionMechanism>();
-        Host.Set(mover, "target", go.transform);
-        Host.Set(mover, "moveDirection", new AtomicValue<Vector3>(direction));
-        var effector = go.AddComponent<CompositePrefabEffector>();
-        Host.Set(effector, "target", mover);
-        Host.Set(effector, "effectPrefab", Composite(effects));
-        go.SetActive(true);
-        return mover;
-    }
-
     [Fact]
     public void APlatformPingPongsBetweenItsEndsCarryingTheCharacterOnIt()
     {

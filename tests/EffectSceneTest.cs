@@ -1,3 +1,4 @@
+using Atomic.Elements;
 using Game.Engine;
 using UnityEngine;
 
@@ -43,6 +44,20 @@ public abstract class EffectSceneTest : SceneTest
         Host.Set(host, "effectPrefab", Composite(effects));
         go.SetActive(true);
         return host;
+    }
+
+    /// <summary>A MoveDirectionMechanism on go, given the composite of the effects by a CompositePrefabEffector.</summary>
+    protected static MoveDirectionMechanism Mover(GameObject go, Vector3 direction, params IEffect[] effects)
+    {
+        go.SetActive(false);
+        var mover = go.AddComponent<MoveDirectionMechanism>();
+        Host.Set(mover, "target", go.transform);
+        Host.Set(mover, "moveDirection", new AtomicValue<Vector3>(direction));
+        var effector = go.AddComponent<CompositePrefabEffector>();
+        Host.Set(effector, "target", mover);
+        Host.Set(effector, "effectPrefab", Composite(effects));
+        go.SetActive(true);
+        return mover;
     }
 
     /// <summary>An inactive trigger box holding T; the caller sets its fields and activates it.</summary>

@@ -38,6 +38,11 @@ public class SoundFadeTests : SceneTest
         EngineHost.Seconds(0.2f);
 
         Assert.Equal(0.5f, speaker.volume, 2);
+
+        crate.transform.position = new Vector3(0f, 0.5f, 9f);
+        EngineHost.Seconds(0.2f);
+        Assert.True(speaker.isPlaying);
+        Assert.Equal(0.5f, speaker.volume, 2);
     }
 
     [Fact]

@@ -51,6 +51,11 @@ namespace Game.Engine
             // OnUpdate is inherited from AtomicBehaviour and is not defined in this class.
             OnUpdate(Time.deltaTime);
         }
+
+        private void FixedUpdate()
+        {
+            OnFixedUpdate(Time.fixedDeltaTime);
+        }
         
         public void Dispose()
         {

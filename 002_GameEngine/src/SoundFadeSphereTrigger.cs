@@ -114,9 +114,8 @@ namespace Game.Engine
                 return;
             }
             
-            // Any qualifying exit after an entry stops the sound, even if another character is
-            // still inside.
-            if (_atomicObject == null)
+            // Only the tracked character's own exit stops the sound.
+            if (_atomicObject == null || other.gameObject != _atomicObject.gameObject)
             {
                 return;
             }

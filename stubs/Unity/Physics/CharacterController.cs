@@ -45,9 +45,6 @@ namespace UnityEngine
             set => m_Height = value;
         }
 
-        /// <summary>Whether the last Move was stopped by something below.</summary>
-        public bool isGrounded { get; private set; }
-
         internal override Shape shape
         {
             get
@@ -64,7 +61,6 @@ namespace UnityEngine
         /// </summary>
         public void Move(Vector3 motion)
         {
-            bool grounded = false;
             for (int i = 0; i < 4 && motion.sqrMagnitude > 1e-12f; i++)
             {
                 float length = motion.magnitude;
@@ -82,14 +78,11 @@ namespace UnityEngine
                 if (hit.normal.y > 0.5f)
                 {
                     // Ground: the rest of the fall is spent, so the controller stands on slopes without sliding down.
-                    grounded = true;
                     motion.y = System.Math.Max(0f, motion.y);
                 }
 
                 motion -= hit.normal * Vector3.Dot(motion, hit.normal);
             }
-
-            isGrounded = grounded;
         }
     }
 }
