@@ -36,7 +36,7 @@ namespace AtomicExt.Components
                     it => it.position,
                     (it, value) => it.position = value),
                 moveDirection,
-                moveSpeed.AsValue().Value
+                moveSpeed
             );
         }
 
