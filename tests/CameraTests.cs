@@ -14,12 +14,16 @@ public class CameraTests : SceneTest
         EngineHost.SetAxis(axis, 0f);
     }
 
-    private static CinemachineVirtualCamera ViewZones(
+    private static CinemachineVirtualCamera ViewZones(Vector3 start, bool framing,
         params (float z, float yaw, float pitch, float distance, bool block)[] zones)
     {
         var view = new GameObject("VirtualCamera");
-        view.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
-        view.AddComponent<CinemachineFramingTransposer>();
+        view.transform.rotation = Quaternion.Euler(start);
+        if (framing)
+        {
+            view.AddComponent<CinemachineFramingTransposer>();
+        }
+
         var camera = view.AddComponent<CinemachineVirtualCamera>();
         var manager = new GameObject("ViewManager");
         manager.SetActive(false);
@@ -47,9 +51,9 @@ public class CameraTests : SceneTest
         return camera;
     }
 
-    private static Character WalkingPlayer()
+    private static Character WalkingPlayer(Character character = null)
     {
-        Character character = Player();
+        character ??= Player();
         character.GetVariable<Vector3>("MoveDirection").Value = Vector3.forward;
         return character;
     }
@@ -77,7 +81,7 @@ public class CameraTests : SceneTest
     [Fact]
     public void EnteringAZoneTurnsTheCameraToItsViewAndTheNextZoneTurnsItBack()
     {
-        var camera = ViewZones((3f, 90f, 35f, 15f, true), (6f, 0f, 30f, 0f, false));
+        var camera = ViewZones(new Vector3(30f, 0f, 0f), true, (3f, 90f, 35f, 15f, true), (6f, 0f, 30f, 0f, false));
         var body = camera.GetComponent<CinemachineFramingTransposer>();
         Character character = WalkingPlayer();
 
@@ -96,12 +100,34 @@ public class CameraTests : SceneTest
         Assert.True(character.transform.position.z > 7f);
     }
 
+    [Fact]
+    public void ACameraWithoutAFramingBodyTurnsTheShortWayFromAnUpwardPitch()
+    {
+        var camera = ViewZones(new Vector3(-10f, 300f, 0f), false, (3f, 320f, 30f, 0f, false));
+        WalkingPlayer();
+
+        EngineHost.Seconds(2f);
+        Assert.True(Vector3.Distance(new Vector3(30f, 320f, 0f), camera.transform.eulerAngles) < 0.1f);
+    }
+
+    [Fact]
+    public void ASecondCharacterEnteringDuringABlockingTurnReleasesTheFirst()
+    {
+        ViewZones(new Vector3(30f, 0f, 0f), true, (3f, 90f, 35f, 0f, true));
+        Character first = WalkingPlayer(Player(new Vector3(-0.6f, 0f, 0f)));
+        Character second = WalkingPlayer(Level.Player(new Vector3(0.6f, 0f, -3f)));
+
+        EngineHost.Seconds(5f);
+        Assert.True(first.transform.position.z > 7f);
+        Assert.True(second.transform.position.z > 4f);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void TheCameraKeepsItsViewForOtherBodiesAndWhileItIsInactive(bool cameraActive)
     {
-        var camera = ViewZones((3f, 90f, 35f, 15f, false));
+        var camera = ViewZones(new Vector3(30f, 0f, 0f), true, (3f, 90f, 35f, 15f, false));
         camera.gameObject.SetActive(cameraActive);
         var crate = new GameObject("Crate");
         crate.transform.position = new Vector3(0f, 4f, 3f);

@@ -23,6 +23,7 @@ namespace Game.Engine
         private float _defaultCameraDistance;
         private Vector3 _newEulerAngles;
         private CinemachineFramingTransposer _cinemachineFramingTransposer;
+        private AtomicObject _blockedAtomicObject;
 
         private void Awake()
         {
@@ -38,13 +39,18 @@ namespace Game.Engine
 
 
             // Seeds the working angles from the camera's start rotation, since LateUpdate writes
-            // them back every frame.
+            // them back every frame; the pitch is put in signed form, as its targets are, for
+            // example 350 becomes -10.
             _newEulerAngles = targetCinemachineVirtualCamera.transform.eulerAngles;
+            if (_newEulerAngles.x > 180.0f)
+            {
+                _newEulerAngles.x -= 360.0f;
+            }
             var component = targetCinemachineVirtualCamera.GetCinemachineComponent(
                 CinemachineCore.Stage.Body);
 
-            // Distance changes need a framing transposer body; without one, the loop in the
-            // coroutine has no transposer to read.
+            // Distance changes need a framing transposer body; without one, the camera only
+            // turns.
             if (component is CinemachineFramingTransposer)
             {
                 _cinemachineFramingTransposer = component as CinemachineFramingTransposer;
@@ -55,12 +61,17 @@ namespace Game.Engine
         public void RotateMoveCameraIfActive(AtomicObject atomicObject, CinemachineVirtualCameraViewDispatcher dispatcher)
         {
             // Requests for an inactive camera are dropped; a new request stops the running move so
-            // two moves never fight over the angles.
+            // two moves never fight over the angles, and releases the control that move blocked.
             if (!targetCinemachineVirtualCamera.gameObject.activeSelf) return;
 
             if (_coroutineRotate != null)
             {
                 StopCoroutine(_coroutineRotate);
+                if (_blockedAtomicObject != null)
+                {
+                    _blockedAtomicObject.InvokeAction("UnblockAction");
+                    _blockedAtomicObject = null;
+                }
             }
 
             _coroutineRotate = StartCoroutine(RotateMoveCameraCoroutine(atomicObject, dispatcher));
@@ -91,7 +102,12 @@ namespace Game.Engine
                 eulerAngleHorizontal -= 360.0f;
             }
 
+            // The current yaw is shifted the same way, so both angles are in one form.
             var newEulerAngleHorizontal = _newEulerAngles.y;
+            if (Mathf.FloorToInt(newEulerAngleHorizontal) > 180)
+            {
+                newEulerAngleHorizontal -= 360.0f;
+            }
 
             // Both angles are put in 0 to 360 form, for example -90 becomes 270, so the step
             // direction changes.
@@ -109,11 +125,12 @@ namespace Game.Engine
             }
 
 
-            // Control is blocked for the whole move and released only when the loop ends; a
-            // stopped coroutine skips the unblock call.
+            // Control is blocked for the whole move and released when the loop ends, or by the
+            // next request if that stops this move first.
             if (dispatcher.characterBlock && atomicObject.Is("TypeControllerBlockable"))
             {
                 atomicObject.InvokeAction("BlockAction");
+                _blockedAtomicObject = atomicObject;
             }
 
             // --------------
@@ -123,7 +140,8 @@ namespace Game.Engine
             )
             {
                 // CameraDistance
-                if (_cinemachineFramingTransposer.m_CameraDistance > destinationCameraDistance)
+                if (_cinemachineFramingTransposer &&
+                    _cinemachineFramingTransposer.m_CameraDistance > destinationCameraDistance)
                 {
                     // Each step is clamped so the value never passes its target, for example 10
                     // minus a step of 3 aimed at 8 gives 8.
@@ -134,7 +152,8 @@ namespace Game.Engine
                     }
                 }
 
-                else if (_cinemachineFramingTransposer.m_CameraDistance < destinationCameraDistance)
+                else if (_cinemachineFramingTransposer &&
+                         _cinemachineFramingTransposer.m_CameraDistance < destinationCameraDistance)
                 {
                     _cinemachineFramingTransposer.m_CameraDistance += dispatcher.cameraDistanceStep;
                     if (_cinemachineFramingTransposer.m_CameraDistance >= destinationCameraDistance)
@@ -201,6 +220,7 @@ namespace Game.Engine
             if (dispatcher.characterBlock && atomicObject.Is("TypeControllerBlockable"))
             {
                 atomicObject.InvokeAction("UnblockAction");
+                _blockedAtomicObject = null;
             }
 
             yield return new WaitForFixedUpdate();
