@@ -33,12 +33,30 @@ public class AtomicCharacterTests : SceneTest
     [InlineData("Grass", true)]
     public void LandingOnADeathMaterialKills(string floorMaterial, bool alive)
     {
-        Level.Floor().material = new PhysicMaterial(floorMaterial);
+        var ground = new PhysicMaterial(floorMaterial);
+        Level.Floor().material = ground;
         AtomicCharacter character = Level.AtomicPlayer(new Vector3(0f, 0.5f, 0f));
         Host.Set(character, "core.groundComponent.deathMaterials", new[] { new PhysicMaterial("Lava") });
         EngineHost.Seconds(0.5f);
 
         Assert.Equal(alive, character.GetValue<bool>("IsAlive").Value);
+        Assert.Same(ground, character.core.groundComponent.groundMaterial.Value);
+    }
+
+    [Fact]
+    public void ADeadBodyStaysDeadWhenItLandsOrFalls()
+    {
+        BoxCollider floor = Level.Floor();
+        AtomicCharacter character = Level.AtomicPlayer(new Vector3(0f, 1f, 0f));
+        EngineHost.Seconds(0.1f);
+        character.InvokeAction("DeathAction");
+        EngineHost.Seconds(1f);
+        Assert.True(character.core.groundComponent.isGrounded.Value);
+        Assert.Equal(FsmStateEnum.DeathState, character.fsm.GetFsmState());
+
+        floor.gameObject.SetActive(false);
+        EngineHost.Seconds(0.3f);
+        Assert.Equal(FsmStateEnum.DeathState, character.fsm.GetFsmState());
     }
 
     [Fact]

@@ -28,6 +28,11 @@ public class WeaponTests : SceneTest
         character.InvokeAction("InputWeaponSelectAction");
         Assert.Equal(GroupFsmStateEnum.GroupDefaultState, character.fsm.groupFsmState.Value);
         Assert.Same(rack, sword.parent);
+
+        character.InvokeAction("InputWeaponSelectAction");
+        rack.GetComponent<AtomicCharacterWeapon>().SetupGroupFsmStateEnum(GroupFsmStateEnum.GroupDefaultState);
+        Assert.Equal(GroupFsmStateEnum.GroupDefaultState, character.fsm.groupFsmState.Value);
+        Assert.Same(rack, sword.parent);
     }
 
     [Fact]

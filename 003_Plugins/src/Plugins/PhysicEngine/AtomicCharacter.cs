@@ -205,9 +205,9 @@ namespace Plugins.PhysicEngine
         {
             // The material is written only on change, so subscribers such as the death check run
             // once per new surface rather than on every hit.
-            if (core.groundComponent.groundMaterial.Value != hitCollider.material)
+            if (core.groundComponent.groundMaterial.Value != hitCollider.sharedMaterial)
             {
-                core.groundComponent.groundMaterial.Value = hitCollider.material;
+                core.groundComponent.groundMaterial.Value = hitCollider.sharedMaterial;
             }
         }
 

@@ -179,9 +179,14 @@ namespace Plugins.PhysicEngine
             });
             
             // Crouch survives a jump or fall, and every other grounded state lands back in the
-            // default state.
+            // default state. A dead body stays in DeathState through both.
             core.groundComponent.airEvent.Subscribe(() =>
             {
+                if (GetFsmState() == FsmStateEnum.DeathState)
+                {
+                    return;
+                }
+
                 _airSaveLastFsmState = defaultFsmState.Value;
                 if (GetFsmState() == FsmStateEnum.CrouchState)
                 {
@@ -194,6 +199,11 @@ namespace Plugins.PhysicEngine
             
             core.groundComponent.groundEvent.Subscribe(() =>
             {
+                if (GetFsmState() == FsmStateEnum.DeathState)
+                {
+                    return;
+                }
+
                 ChangeFsmStateFromInput(_airSaveLastFsmState);
             });
             

@@ -123,6 +123,10 @@ namespace Plugins.PhysicEngine
         {
             weaponSelectEvent.Dispose();
             weaponAttackEvent.Dispose();
+            foreach (var item in _dictionary.Values)
+            {
+                Destroy(item.weaponConfig);
+            }
         }
 
         #endregion
@@ -150,9 +154,14 @@ namespace Plugins.PhysicEngine
 
             if (index >= 0)
             {
+                // The weapon in hand is put back first, so its attack condition is removed before
+                // the new one is appended.
+                if (_weaponIndex >= 0)
+                {
+                    UnEquip(_weaponIndex);
+                }
+
                 _weaponIndex = index;
-                // The previous weapon is not unequipped here, so its attack condition stays
-                // appended.
                 Equip(_weaponIndex);
             }
         }
