@@ -1,3 +1,4 @@
+using Atomic.Objects;
 using Game.Engine;
 using Plugins.SystemExt;
 using UnityEngine;
@@ -29,6 +30,28 @@ public class ControlsTests : SceneTest
         Assert.InRange(sprint - walk, 6.5f, 7.1f);
 
         EngineHost.SetKey(KeyCode.LeftShift, false);
+        EngineHost.Seconds(1f);
+        Assert.InRange(character.transform.position.x - sprint, 3.3f, 3.6f);
+    }
+
+    [Fact]
+    public void SprintSkipsATargetWithoutSpeedAndLeavesWithARemovedTarget()
+    {
+        Character character = Player();
+        var input = new GameObject("Input");
+        input.SetActive(false);
+        var crate = new GameObject("Crate").AddComponent<AtomicObject>();
+        var move = Controller<MoveSpeedRateController>(input, "moveInput", input.AddComponent<KeyboardInputDirection>(), crate, character);
+        Host.Set(move, "multiplierQuickButton", Button(input, KeyCode.LeftShift));
+        input.SetActive(true);
+
+        EngineHost.SetKey(KeyCode.D, true);
+        EngineHost.SetKey(KeyCode.LeftShift, true);
+        EngineHost.Seconds(1f);
+        float sprint = character.transform.position.x;
+        Assert.InRange(sprint, 6.3f, 7.1f);
+
+        move.RemoveTarget(character);
         EngineHost.Seconds(1f);
         Assert.InRange(character.transform.position.x - sprint, 3.3f, 3.6f);
     }

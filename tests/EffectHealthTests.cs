@@ -50,4 +50,21 @@ public class EffectHealthTests : EffectSceneTest
         EngineHost.Seconds(3f);
         Assert.Equal(100, Health(character).Value);
     }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ATwoSecondPeriodTicksOnlyWithinTheSetDuration(bool damage)
+    {
+        var character = Player();
+        character.GetAction<TakeDamageArgs>("TakeDamageAction").Invoke(new TakeDamageArgs(50));
+        Touch(character, damage
+            ? Make<HealthDamageMechanicEffect>("timeDuration", 4, "frequencyDamage", 10, "frequency", 2)
+            : Make<HealthRestoreMechanicEffect>("timeDuration", 4, "frequencyRestore", 10, "frequency", 2));
+
+        EngineHost.Seconds(2.5f);
+        Assert.Equal(damage ? 40 : 60, Health(character).Value);
+        EngineHost.Seconds(6f);
+        Assert.Equal(damage ? 30 : 70, Health(character).Value);
+    }
 }

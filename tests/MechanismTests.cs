@@ -85,6 +85,18 @@ public class MechanismTests : SceneTest
     }
 
     [Fact]
+    public void SlidingDoorArrivesWhenAFrameStepIsLongerThanTheStoppingDistanceLeft()
+    {
+        DoorMoveMechanism door = SlidingDoor(1.05f);
+        var events = Record(door, "onOpened", "onClosed");
+
+        door.ActivateMechanism();
+        EngineHost.Seconds(2f, 0.1f);
+        Assert.Equal(1.05f, door.transform.position.y);
+        Assert.Equal(new[] { "onOpened" }, events);
+    }
+
+    [Fact]
     public void ToggledSwingingDoorTurnsToItsOpenedAndClosedAngles()
     {
         var go = new GameObject("Door");

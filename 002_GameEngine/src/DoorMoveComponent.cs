@@ -84,13 +84,13 @@ namespace Game.Engine
                 directionToTarget = openedPoint.Value.position - targetPosition;
             }
 
-            // Movement stops inside the stopping distance. A step longer than the remaining
-            // distance overshoots, and a speed too high for this distance can make the door
-            // oscillate.
+            // Movement stops inside the stopping distance. A step is cut to the remaining distance,
+            // so the door lands on the point and arrives on the next frame.
             if (directionToTarget != Vector3.zero && directionToTarget.sqrMagnitude > stoppingDistance.Value * stoppingDistance.Value)
             {
                 Vector3 move = directionToTarget.normalized * moveSpeed.Value;
                 move *= deltaTime;
+                move = Vector3.ClampMagnitude(move, directionToTarget.magnitude);
                 _transform.position += move;
                 
                 if (rotateEnabled.Value)

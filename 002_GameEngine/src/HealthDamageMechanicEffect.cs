@@ -35,7 +35,7 @@ namespace Game.Engine
             _target = obj;
             // Example: damage 2, frequency 1, duration 3 gives a total of 6, dealt as three ticks
             // one second apart.
-            _totalDamageVolume = Mathf.RoundToInt(frequencyDamage * frequency * timeDuration);
+            _totalDamageVolume = Mathf.RoundToInt(frequencyDamage * timeDuration / (float)frequency);
             // The first tick lands one full period after Apply, not at once.
             _currentFrequency = frequency;
             _target.AddLogic(this);

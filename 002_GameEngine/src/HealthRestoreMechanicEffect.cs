@@ -32,9 +32,9 @@ namespace Game.Engine
         public void Apply(AtomicBehaviour obj)
         {
             _target = obj;
-            // Example: restore 5, frequency 2, duration 2 gives a total of 20, as four ticks two
-            // seconds apart.
-            _totalRestoreVolume = Mathf.RoundToInt(frequencyRestore * frequency * timeDuration);
+            // Example: restore 5, frequency 2, duration 2 gives a total of 5, as one tick two seconds
+            // after Apply.
+            _totalRestoreVolume = Mathf.RoundToInt(frequencyRestore * timeDuration / (float)frequency);
             // Healing starts one period after Apply.
             _currentFrequency = frequency;
             _target.AddLogic(this);

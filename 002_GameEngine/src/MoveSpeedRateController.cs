@@ -58,6 +58,8 @@ namespace Game.Engine
 
             if (removeItem is not null)
             {
+                // A multiplier appended while the quick button is held leaves with the target.
+                removeItem.speedMultiplyExpression?.Remove(multiplierQuickValue);
                 targetList.Remove(removeItem);
             }
         }
@@ -80,8 +82,7 @@ namespace Game.Engine
             foreach (var targetListItem in targetList)
             {
                 targetListItem.moveDirection = targetListItem.target.GetVariable<Vector3>("MoveDirection");
-                // Unlike the move and life bindings, a missing speed expression is not checked
-                // later and will fail in Update.
+                // Like the move and life bindings, a missing speed expression is skipped in Update.
                 targetListItem.speedMultiplyExpression = targetListItem.target.Get<FloatMultiplyExpression>("SpeedMultiplyExpression");
                 targetListItem.isAlive = targetListItem.target.GetValue<bool>("IsAlive");
             }
@@ -101,23 +102,22 @@ namespace Game.Engine
 
             var direction = moveInput.GetDirection();
 
-            // Press and release must pair up: the multiplier is appended on press and removed on
-            // release. A target added or removed while the button is held can be left with an
-            // unmatched entry.
+            // Press and release pair up: the multiplier is appended on press and removed on release,
+            // or by RemoveTarget. A target added while the button is held gets it on the next press.
             if (multiplierQuickButton.GetPressDown())
             {
                 foreach (var targetListItem in targetList)
                 {
                     // Applied to every entry, including dead ones, so the multiplier state matches
                     // the button even across death.
-                    targetListItem.speedMultiplyExpression.Append(multiplierQuickValue);
+                    targetListItem.speedMultiplyExpression?.Append(multiplierQuickValue);
                 }
             }
             else if (multiplierQuickButton.GetPressUp())
             {
                 foreach (var targetListItem in targetList)
                 {
-                    targetListItem.speedMultiplyExpression.Remove(multiplierQuickValue);
+                    targetListItem.speedMultiplyExpression?.Remove(multiplierQuickValue);
                 }
             }
             

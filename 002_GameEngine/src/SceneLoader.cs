@@ -47,7 +47,7 @@ namespace Game.Engine
 
         private float GetDeltaTime()
         {
-            return Time.fixedDeltaTime;
+            return Time.unscaledDeltaTime;
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace Game.Engine
         
         private void Update()
         {
-            var startPoint = transform.localPosition;
+            var startPoint = transform.position;
             // Aims 100 units forward and one unit down, a slight downward tilt.
             var endPoint = startPoint + transform.forward * 100f + Vector3.down;
             var direction = endPoint - startPoint;

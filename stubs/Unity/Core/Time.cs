@@ -14,6 +14,9 @@ namespace UnityEngine
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
+        /// <summary>The length of this frame, not scaled by timeScale.</summary>
+        public static float unscaledDeltaTime { get; private set; }
+
         /// <summary>Scaled seconds since the start; inside the fixed step the time of that step.</summary>
         public static float time => (float)(s_InFixedStep ? s_FixedTime : s_Time);
 
@@ -30,6 +33,7 @@ namespace UnityEngine
         {
             frameCount++;
             s_Realtime += unscaledDeltaTime;
+            Time.unscaledDeltaTime = unscaledDeltaTime;
             s_DeltaTime = unscaledDeltaTime * timeScale;
             s_Time += s_DeltaTime;
         }
@@ -55,6 +59,7 @@ namespace UnityEngine
             s_FixedTime = 0.0;
             s_Realtime = 0.0;
             s_DeltaTime = 0f;
+            unscaledDeltaTime = 0f;
             s_InFixedStep = false;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
