@@ -24,6 +24,8 @@ public class EffectExplosionTests : EffectSceneTest
         Level.Floor();
         var near = Crate(new Vector3(2f, 0.5f, 0f));
         var far = Crate(new Vector3(8f, 0.5f, 0f));
+        var twin = Crate(new Vector3(-2f, 0.5f, 0f));
+        twin.gameObject.AddComponent<SphereCollider>();
         var bomb = Plain(Explosion("destroyOnFinish", true, "destroyDelay", 0.5f), new GameObject("Bomb"));
         bomb.transform.position = new Vector3(0f, 0.5f, 0f);
         var fire = bomb.transform.GetChild(0).gameObject;
@@ -35,6 +37,7 @@ public class EffectExplosionTests : EffectSceneTest
         Assert.True(fire.activeSelf);
         Assert.True(near.velocity.x > 1f);
         Assert.Equal(Vector3.zero, far.velocity);
+        Assert.Equal(-near.velocity.x, twin.velocity.x, 3);
         EngineHost.Seconds(0.5f);
         Assert.False(bomb);
     }

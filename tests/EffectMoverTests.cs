@@ -16,6 +16,8 @@ public class EffectMoverTests : EffectSceneTest
         Mover(platform, Vector3.right, Make<LineLoopMoverEffect>("speed", 1f, "debugData", new DebugData()));
         EngineHost.Frame();
         Assert.Equal(-1f, platform.transform.position.x, 1);
+        var loop = Host.Get<IEffect[]>(platform.transform.GetChild(0).GetComponent<CompositeEffect>(), "effects")[0];
+        Assert.Equal(1f, ((LineLoopMoverEffect)loop).GetNextTarget().x, 1);
 
         EngineHost.Seconds(1.9f);
         Assert.InRange(platform.transform.position.x, 0.9f, 1f);
@@ -55,7 +57,7 @@ public class EffectMoverTests : EffectSceneTest
         int arrivals = 0;
         arrived.AddListener(() => arrivals++);
         var host = Plain(Make<TransformMoveOffsetEffect>("offsetB", Vector3.up * 2f, "moveSpeed", 2f, "loop", false,
-            "reverse", true, "onNonLoopFinished", arrived), lift);
+            "reverse", true, "delayOnReverse", 1f, "onNonLoopFinished", arrived), lift);
         EngineHost.Seconds(1.5f);
         Assert.Equal(2f, lift.transform.position.y, 1);
         Assert.Equal(1, arrivals);
@@ -92,6 +94,8 @@ public class EffectMoverTests : EffectSceneTest
         Mover(child, Vector3.right, Make<LocalLineLoopMoverEffect>("speed", 1f, "debugData", new DebugData()));
         EngineHost.Frame();
         Assert.Equal(1f, child.transform.position.z, 1);
+        var loop = Host.Get<IEffect[]>(child.transform.GetChild(0).GetComponent<CompositeEffect>(), "effects")[0];
+        Assert.Equal(1f, ((LocalLineLoopMoverEffect)loop).GetNextTarget().x, 1);
 
         EngineHost.Seconds(1.9f);
         Assert.InRange(child.transform.position.z, -1f, -0.9f);

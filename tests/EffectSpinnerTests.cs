@@ -20,6 +20,19 @@ public class EffectSpinnerTests : EffectSceneTest
     }
 
     [Fact]
+    public void ASwingTurnsToItsLimitAgainWhenReapplied()
+    {
+        var swing = Plain(Make<TransformRotateAngleLimitEffect>("rotateSpeed", 180f));
+        EngineHost.Seconds(1f);
+        Assert.InRange(swing.transform.eulerAngles.y, 86f, 90.5f);
+
+        swing.enabled = false;
+        swing.enabled = true;
+        EngineHost.Seconds(1f);
+        Assert.InRange(swing.transform.eulerAngles.y, 176f, 180.5f);
+    }
+
+    [Fact]
     public void AFloatRocksNoFurtherThanItsMaximumAngle()
     {
         var raft = Plain(Make<TransformWaterRolling>("rotateSpeedX", 20f, "maxAngleX", 10f, "rotateSpeedZ", 0f)).transform;

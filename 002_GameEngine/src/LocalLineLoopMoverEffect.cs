@@ -70,7 +70,7 @@ namespace Game.Engine
             obj.RemoveLogic(this);
         }
 
-        public Vector3 GetNextTarget() => _offsetA;
+        public Vector3 GetNextTarget() => _target;
 
         public void OnUpdate(float deltaTime)
         {

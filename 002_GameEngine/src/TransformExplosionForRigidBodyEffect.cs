@@ -130,14 +130,16 @@ namespace Game.Engine
             // The sphere can include this object's own colliders, so its own rigidbody is pushed
             // too.
             var colliders = Physics.OverlapSphere(_transform.position, radius);
+            var pushed = new HashSet<Rigidbody>();
 
             AtomicObject ao;
             foreach (var each in colliders)
             {
                 var rigidbody = each.attachedRigidbody;
 
-                // Colliders with no rigidbody are skipped because there is nothing to push.
-                if (rigidbody)
+                // Colliders with no rigidbody are skipped because there is nothing to push, and a
+                // rigidbody with several colliders is pushed once.
+                if (rigidbody && pushed.Add(rigidbody))
                 {
                     if (setUseGravity && !rigidbody.useGravity)
                     {

@@ -53,6 +53,7 @@ namespace Game.Engine
             // kept for the next Apply.
             _reverse = reverse;
             _nonLoopFinished = false;
+            _delayEnabled = false;
 
             if (delayOnApply > 0)
             {

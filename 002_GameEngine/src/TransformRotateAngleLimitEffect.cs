@@ -25,6 +25,7 @@ namespace Game.Engine
         public void Apply(AtomicBehaviour obj)
         {
             _transform = obj.Get<Transform>("Transform");
+            _currentAngle = 0;
             
             obj.AddLogic(this);
         }
