@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Atomic.Elements;
 using Atomic.Extensions;
 using Game.Engine;
 using UnityEngine;
@@ -19,6 +21,28 @@ public class CharacterDeathTests : SceneTest
         EngineHost.Seconds(0.5f);
         Assert.Equal(survives, character.GetValue<bool>("IsAlive").Value);
         Assert.Equal(survives, character.transform.position.z > 1f);
+    }
+
+    [Fact]
+    public void GroundMaterialIsReportedOnceAcrossCollidersSharingIt()
+    {
+        var stone = new PhysicMaterial("Stone");
+        Level.Floor(0f, 4f).material = stone;
+        BoxCollider next = Level.Floor(0f, 4f);
+        next.transform.position += new Vector3(0f, 0f, 4f);
+        next.material = stone;
+        var body = new GameObject("Body").transform;
+        var reports = new List<PhysicMaterial>();
+        var changed = new AtomicEvent<PhysicMaterial>();
+        changed.Subscribe(reports.Add);
+        var detector = new PhysicMaterialDetectorMechanic(body, new AtomicValue<bool>(true), new AtomicValue<Vector3>(Vector3.down),
+            new AtomicValue<float>(0.1f), new AtomicVariable<PhysicMaterial>(), changed);
+
+        body.position = new Vector3(0f, 0.05f, 0f);
+        detector.OnUpdate(0.02f);
+        body.position = new Vector3(0f, 0.05f, 4f);
+        detector.OnUpdate(0.02f);
+        Assert.Equal(new[] { stone }, reports);
     }
 
     [Fact]

@@ -39,6 +39,8 @@ namespace Game.Engine
                 // further upward force.
                 rigidBody.AddForce(Vector3.up * baseJumpForce, ForceMode.Impulse);
             }
+
+            rotateComponent.OnUpdate(Time.deltaTime);
         }
         
 

@@ -129,9 +129,9 @@ namespace Game.Engine
                 // A small downward speed, by default -4.905, keeps the body pressed onto slopes
                 // and steps while grounded.
                 _verticalVelocity = gravity.Value / 2f;
-                if (_groundHit.collider != null && outGroundPhysicMaterial.Value != _groundHit.collider.material)
+                if (_groundHit.collider != null && outGroundPhysicMaterial.Value != _groundHit.collider.sharedMaterial)
                 {
-                    outGroundPhysicMaterial.Value = _groundHit.collider.material;
+                    outGroundPhysicMaterial.Value = _groundHit.collider.sharedMaterial;
                     outGroundedPhysicMaterialChangedEvent?.Invoke(outGroundPhysicMaterial.Value);
                 }
             } else if (outGroundPhysicMaterial.Value != null)
@@ -189,8 +189,12 @@ namespace Game.Engine
                         
                         var point = _groundHit.point;
                         // A short vertical line through the sphere's contact point measures the
-                        // real surface height there rather than the sphere's touch point.
-                        Physics.Linecast(point + Vector3.up * maxDistanceUp, point + Vector3.down * maxDistanceDown, out _groundHit, groundLayer.Value);
+                        // real surface height there rather than the sphere's touch point; when it
+                        // misses, the sphere's hit is kept.
+                        if (Physics.Linecast(point + Vector3.up * maxDistanceUp, point + Vector3.down * maxDistanceDown, out var lineHit, groundLayer.Value))
+                        {
+                            _groundHit = lineHit;
+                        }
                         var sphereCastGroundDistance = transform.position.y - _groundHit.point.y;
                         // The closer of the ray and sphere results wins.
                         if (groundDistance > sphereCastGroundDistance)

@@ -45,9 +45,9 @@ namespace Game.Engine
                 {
                     // Reference comparison on the material asset; the event fires once per change,
                     // not per frame.
-                    if (_currentMaterial.Value != result.collider.material)
+                    if (_currentMaterial.Value != result.collider.sharedMaterial)
                     {
-                        _currentMaterial.Value = result.collider.material;
+                        _currentMaterial.Value = result.collider.sharedMaterial;
                         _changedMaterialEvent?.Invoke(_currentMaterial.Value);
                     }
                 }

@@ -62,6 +62,9 @@ namespace UnityEngine
             set => m_Material = value;
         }
 
+        /// <summary>The material as assigned (the copy once material was read), shared and not copied.</summary>
+        public PhysicMaterial sharedMaterial => m_Material;
+
         /// <summary>Enabled, on an active scene object, not destroyed: the physics sees it.</summary>
         internal bool isLive => m_Enabled && !destroyed && gameObject.activeInHierarchy && gameObject.isLive;
 
