@@ -62,7 +62,7 @@ namespace UnityEngine
             set => m_Material = value;
         }
 
-        /// <summary>The material as assigned, the asset itself shared by every collider that has it; reading copies nothing.</summary>
+        /// <summary>The material as assigned (the copy once material was read), shared and not copied.</summary>
         public PhysicMaterial sharedMaterial => m_Material;
 
         /// <summary>Enabled, on an active scene object, not destroyed: the physics sees it.</summary>
