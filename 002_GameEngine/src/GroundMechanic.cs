@@ -54,7 +54,7 @@ namespace Game.Engine
             // on landing and on each material change, not every frame.
             if (_isRayCasted.Value)
             {
-                if (_rayCastHit.Value.collider.material != _oldPhysicMaterial)
+                if (_rayCastHit.Value.collider.sharedMaterial != _oldPhysicMaterial)
                 {
                     _isGrounded.Value = true;
 
@@ -69,7 +69,7 @@ namespace Game.Engine
 
                 // Stored after the comparison so the next call compares against this frame's
                 // surface.
-                _oldPhysicMaterial = _rayCastHit.Value.collider.material;
+                _oldPhysicMaterial = _rayCastHit.Value.collider.sharedMaterial;
             }
             else
             {
