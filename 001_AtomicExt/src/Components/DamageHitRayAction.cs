@@ -71,18 +71,18 @@ namespace AtomicExt.Components
         /// </summary>
         private void LifeApiDamage(RaycastHit hit)
         {
-            if (!hit.collider.TryGetComponent(out IAtomicObject asset))
+            if (!hit.collider.TryGetComponent(out IAtomicObject atomicObject))
             {
                 return;
             }
 
-            if (!asset.Is("TypeLifeable"))
+            if (!atomicObject.Is("TypeLifeable"))
             {
                 return;
             }
 
             var args = new TakeDamageArgs(damage.Value);
-            asset.InvokeAction("TakeDamageAction", args);
+            atomicObject.InvokeAction("TakeDamageAction", args);
         }
     }
 }

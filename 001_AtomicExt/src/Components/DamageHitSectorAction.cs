@@ -43,12 +43,12 @@ namespace AtomicExt.Components
             for (int i = 0; i < size; i++)
             {
                 var hit = BufferResults[i];
-                if (!hit.TryGetComponent(out IAtomicObject asset))
+                if (!hit.TryGetComponent(out IAtomicObject atomicObject))
                 {
                     continue;
                 }
 
-                if (!asset.Is("TypeLifeable"))
+                if (!atomicObject.Is("TypeLifeable"))
                 {
                     continue;
                 }
@@ -63,7 +63,7 @@ namespace AtomicExt.Components
                 if (angle <= halfSectorAngle)
                 {
                     var args = new TakeDamageArgs(damage.Value);
-                    asset.InvokeAction("TakeDamageAction", args);
+                    atomicObject.InvokeAction("TakeDamageAction", args);
                 }
             }
         }
