@@ -67,7 +67,7 @@ namespace AtomicExt.Components
                 transform.name = $"{poolContainer.gameObject.name}_{prefab.name}_{lastId}";
                 // Copies start inactive so Clear and spawning can tell in-use objects by their
                 // active flag.
-                transform.transform.gameObject.SetActive(false);
+                transform.gameObject.SetActive(false);
                 this.cacheList.Add(transform);
             }
         }
