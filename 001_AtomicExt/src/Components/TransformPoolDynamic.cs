@@ -59,15 +59,15 @@ namespace AtomicExt.Components
         
         public Transform PoolSpawnPoint(Transform spawnPoint, bool activate = true)
         {
-            var transform = _transformPoolMechanic.GetTransformFromPool();
+            var obj = _transformPoolMechanic.GetTransformFromPool();
             
             // A null result means no free instance was returned; the caller then gets null and
             // nothing is placed.
-            if (transform)
+            if (obj)
             {
-                SpawnSetup(transform, spawnPoint, activate);
+                SpawnSetup(obj, spawnPoint, activate);
                 
-                return transform;
+                return obj;
             }
 
             return null;
