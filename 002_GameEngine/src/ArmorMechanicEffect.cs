@@ -20,7 +20,7 @@ namespace Game.Engine
         {
             // Entities without the expression are left unchanged. Discard removes this same
             // instance.
-            if (((AtomicEntity)obj).TryGet("TakeDamageMultiplyExpression", out AtomicExt.Expression.FloatMultiplyExpression expression))
+            if (obj.TryGet("TakeDamageMultiplyExpression", out AtomicExt.Expression.FloatMultiplyExpression expression))
             {
                 expression.Append(armorMultiplier);
             }
@@ -28,7 +28,7 @@ namespace Game.Engine
 
         public void Discard(AtomicBehaviour obj)
         {
-            if (((AtomicEntity)obj).TryGet("TakeDamageMultiplyExpression", out AtomicExt.Expression.FloatMultiplyExpression expression))
+            if (obj.TryGet("TakeDamageMultiplyExpression", out AtomicExt.Expression.FloatMultiplyExpression expression))
             {
                 expression.Remove(armorMultiplier);
             }

@@ -81,7 +81,7 @@ namespace Game.Engine
                     }
 
                     // The character is passed so the interacted object knows who acted.
-                    interactAction.Invoke((AtomicObject) core.owner);
+                    interactAction.Invoke(core.owner);
                 }
             });
 

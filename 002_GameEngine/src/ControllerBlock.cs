@@ -14,7 +14,7 @@ namespace Game.Engine
         /// </summary>
         public void Apply(AtomicBehaviour obj)
         {
-            if (((AtomicEntity)obj).Is("TypeControllerBlockable"))
+            if (obj.Is("TypeControllerBlockable"))
             {
                 obj.InvokeAction("BlockAction");
             }
@@ -22,7 +22,7 @@ namespace Game.Engine
 
         public void Discard(AtomicBehaviour obj)
         {
-            if (((AtomicEntity)obj).Is("TypeControllerBlockable"))
+            if (obj.Is("TypeControllerBlockable"))
             {
                 obj.InvokeAction("UnblockAction");
             }

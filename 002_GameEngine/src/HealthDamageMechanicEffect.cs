@@ -65,7 +65,7 @@ namespace Game.Engine
                 // The total drops even when no Health is found, so the effect still completes.
                 _totalDamageVolume -= frequencyDamage;
 
-                if (_target && ((AtomicEntity)_target).TryGet("Health", out AtomicExt.Components.Health health))
+                if (_target && _target.TryGet("Health", out AtomicExt.Components.Health health))
                 {
                     health.RemoveHealth(frequencyDamage);
                 }

@@ -65,7 +65,7 @@ namespace Game.Engine
                 // reached.
                 _totalRestoreVolume -= frequencyRestore;
 
-                if (_target && ((AtomicEntity)_target).TryGet("Health", out AtomicExt.Components.Health health))
+                if (_target && _target.TryGet("Health", out AtomicExt.Components.Health health))
                 {
                     health.AddHealth(frequencyRestore);
                 }

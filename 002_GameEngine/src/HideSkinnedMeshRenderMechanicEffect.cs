@@ -14,12 +14,12 @@ namespace Game.Engine
         /// </summary>
         public void Apply(AtomicBehaviour obj)
         {
-            ((AtomicEntity)obj).Get<SkinnedMeshRenderer>("SkinnedMeshRenderer").gameObject.SetActive(false);
+            obj.Get<SkinnedMeshRenderer>("SkinnedMeshRenderer").gameObject.SetActive(false);
         }
 
         public void Discard(AtomicBehaviour obj)
         {
-            ((AtomicEntity)obj).Get<SkinnedMeshRenderer>("SkinnedMeshRenderer").gameObject.SetActive(true);
+            obj.Get<SkinnedMeshRenderer>("SkinnedMeshRenderer").gameObject.SetActive(true);
         }
     }
 }
