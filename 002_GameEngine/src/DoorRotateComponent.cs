@@ -12,7 +12,7 @@ namespace Game.Engine
     [Serializable]
     public sealed class DoorRotateComponent : IUpdate, ILogic, IDisposable
     {
-        [SerializeField] AtomicValue<Vector3> rotateDirection = new(new Vector3(0f, 1f, 0f));
+        [SerializeField] AtomicValue<Vector3> rotateDirection = new(Vector3.up);
         [SerializeField] AtomicValue<float> rotateSpeed = new(10f);
         [SerializeField] AtomicValue<float> closedAngle = new(0);
         [SerializeField] AtomicValue<float> openedAngle = new(90f);

@@ -26,7 +26,7 @@ namespace Game.Engine
             _currentMaterial = new AtomicVariable<PhysicMaterial>();
             currentMaterial.Compose(() => _currentMaterial.Value);
             // The direction (0, -1, 0) points the probe straight down from transform.
-            _physicMaterialDetectorMechanic = new PhysicMaterialDetectorMechanic(transform, isControllerGrounded, new AtomicValue<Vector3>(new Vector3(0, -1, 0)), new AtomicValue<float>(0.1f), _currentMaterial, changedMaterialEvent);
+            _physicMaterialDetectorMechanic = new PhysicMaterialDetectorMechanic(transform, isControllerGrounded, new AtomicValue<Vector3>(Vector3.down), new AtomicValue<float>(0.1f), _currentMaterial, changedMaterialEvent);
             changedMaterialEvent.Subscribe((material) =>
             {
                 // Matching is by substring, so a death material "Lava" also matches "Lava
