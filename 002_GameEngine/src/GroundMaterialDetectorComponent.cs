@@ -33,9 +33,9 @@ namespace Game.Engine
                 // (Instance)".
                 if (material != null && material.name != "")
                 {
-                    foreach (var d in deathMaterials)
+                    foreach (var deathMaterial in deathMaterials)
                     {
-                        if (d.name != "" && material.name.Contains(d.name))
+                        if (deathMaterial.name != "" && material.name.Contains(deathMaterial.name))
                         {
                             // Death is invoked only while alive, so staying on the material does
                             // not call deathAction again.

@@ -21,9 +21,9 @@ namespace Game.Engine
                 // Unity's bool conversion treats destroyed materials as null as well.
                 if (material && material.name != "")
                 {
-                    foreach (var d in deathMaterials)
+                    foreach (var deathMaterial in deathMaterials)
                     {
-                        if (d.name != "" && material.name.Contains(d.name))
+                        if (deathMaterial.name != "" && material.name.Contains(deathMaterial.name))
                         {
                             deathMaterialEvent?.Invoke();
                             return;
