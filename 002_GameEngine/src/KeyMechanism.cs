@@ -102,15 +102,15 @@ namespace Game.Engine
         /// </summary>
         public void NextKey()
         {
-            var temp = _keyValue + 1;
+            var newKeyValue = _keyValue + 1;
 
             // Wraps around: with range 0..3, NextKey from 3 gives 0.
-            if (temp > range.max)
+            if (newKeyValue > range.max)
             {
-                temp = range.min;
+                newKeyValue = range.min;
             }
             
-            SetKeyValue(temp);
+            SetKeyValue(newKeyValue);
         }
 
         /// <summary>
@@ -118,15 +118,15 @@ namespace Game.Engine
         /// </summary>
         public void PrevKey()
         {
-            var temp = _keyValue - 1;
+            var newKeyValue = _keyValue - 1;
 
             // Wraps around: with range 0..3, PrevKey from 0 gives 3.
-            if (temp < range.min)
+            if (newKeyValue < range.min)
             {
-                temp = range.max;
+                newKeyValue = range.max;
             }
             
-            SetKeyValue(temp);
+            SetKeyValue(newKeyValue);
         }
         
         /// <summary>
