@@ -70,18 +70,18 @@ namespace Game.Engine
         {
             if (!_inAction.Value) return;
 
-            var targetPosition = _transform.position;
+            var doorPosition = _transform.position;
 
             Vector3 directionToTarget;
             // Not closed means the door is open and moving toward the closed point, and the other
             // way round.
             if (!_isClosed.Value)
             {
-                directionToTarget = closedPoint.Value.position - targetPosition;
+                directionToTarget = closedPoint.Value.position - doorPosition;
             }
             else
             {
-                directionToTarget = openedPoint.Value.position - targetPosition;
+                directionToTarget = openedPoint.Value.position - doorPosition;
             }
 
             // Movement stops inside the stopping distance. A step is cut to the remaining distance,
