@@ -68,8 +68,7 @@ namespace Game.Engine
         {
             if (interactedObject.Value)
             {
-                var enumValue = interactedObject.Value.GetValue<InteractObjectEnum>("PassiveInteractObject");
-                interactObjectEnum = enumValue.Value;
+                interactObjectEnum = interactedObject.Value.GetValue<InteractObjectEnum>("PassiveInteractObject").Value;
                 return true;
             }
 

@@ -38,8 +38,7 @@ namespace Game.Engine
 
         private void Update()
         {
-            var deltaTime = Time.deltaTime;
-            doorMoveComponent.OnUpdate(deltaTime);
+            doorMoveComponent.OnUpdate(Time.deltaTime);
         }
 
         private void OnDestroy()

@@ -24,8 +24,7 @@ namespace Game.Engine
 
         private void Update()
         {
-            var delta = Time.deltaTime;
-            doorRotateComponent.OnUpdate(delta);
+            doorRotateComponent.OnUpdate(Time.deltaTime);
         }
 
         private void OnDestroy()

@@ -44,8 +44,7 @@ namespace Game.Engine
             var elapsed = Time.realtimeSinceStartup - _timeStart;
             int minutes = Mathf.FloorToInt(elapsed / 60f);
             int seconds = Mathf.FloorToInt(elapsed % 60f);
-            string formattedTime = string.Format("{0:00}:{1:00}", minutes, seconds);
-            statisticTime.text = formattedTime;
+            statisticTime.text = string.Format("{0:00}:{1:00}", minutes, seconds);
         }
         
         public void GamePauseToggle()
