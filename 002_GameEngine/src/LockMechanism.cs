@@ -34,7 +34,7 @@ namespace Game.Engine
         /// <summary>
         /// Read-only wrappers over each key value, built in Awake in the same order as keyItems.
         /// </summary>
-        private readonly List<IAtomicFunction<int>> list = new List<IAtomicFunction<int>>();
+        private readonly List<IAtomicFunction<int>> _keyValues = new List<IAtomicFunction<int>>();
         private bool _isUnLocked;
         
         #region Methods
@@ -52,9 +52,9 @@ namespace Game.Engine
             // Each lambda captures the loop's own keyItem, so every wrapper reads its own key.
             foreach (var keyItem in keyItems)
             {
-                var aval = new AtomicFunction<int>();
-                aval.Compose(() => keyItem.KeyMechanism.KeyValue);
-                list.Add(aval);
+                var keyValue = new AtomicFunction<int>();
+                keyValue.Compose(() => keyItem.KeyMechanism.KeyValue);
+                _keyValues.Add(keyValue);
             }
 
             // A combination already correct at start counts as unlocked, so no event fires and
