@@ -38,14 +38,14 @@ namespace Game.Engine
         {
             if (!_canRotate.Value) return;
 
-            var normalizeDirection = _rotateDirection.Value;
+            var direction = _rotateDirection.Value;
             // A zero vector is rejected, because LookRotation needs a non-zero direction.
-            if (normalizeDirection == Vector3.zero)
+            if (direction == Vector3.zero)
             {
                 return;
             }
             
-            var targetRotation = Quaternion.LookRotation(normalizeDirection, Vector3.up);
+            var targetRotation = Quaternion.LookRotation(direction, Vector3.up);
             // At a speed of 10 and 60 frames per second this covers about 17% of the remaining
             // angle each frame; Slerp clamps values of 1 or more to an instant snap.
             var lerpValue = _rotateSpeed.Value * deltaTime;
