@@ -96,9 +96,9 @@ namespace Game.Engine
 
             if (!_delayEnabled)
             {
-                var originalPoint = useLocalPosition ? _transform.localPosition : _transform.position;
+                var currentPoint = useLocalPosition ? _transform.localPosition : _transform.position;
                 var nextPoint = _reverse ? _pointB : _pointA;
-                var delta = nextPoint - originalPoint;
+                var delta = nextPoint - currentPoint;
 
                 // Comparing squared values avoids a square root; with a stoppingDistance of 0.05
                 // the threshold is 0.0025.
