@@ -34,14 +34,14 @@ namespace Game.Engine
 
         public void OnUpdate(float deltaTime)
         {
-            var translation = rotateSpeed * deltaTime;
+            var angleStep = rotateSpeed * deltaTime;
             // The absolute value is taken so a negative speed still counts toward the limit.
-            _currentAngle += Mathf.Abs(translation);
+            _currentAngle += Mathf.Abs(angleStep);
             // The frame that crosses the limit does not rotate, so the total turn stays at or
             // below the limit.
             if (_currentAngle <= rotateAngleLimit)
             {
-                _transform.Rotate(rotateDirection, translation);
+                _transform.Rotate(rotateDirection, angleStep);
             }
             else
             {

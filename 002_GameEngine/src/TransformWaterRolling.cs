@@ -43,8 +43,8 @@ namespace Game.Engine
 
         public void OnUpdate(float deltaTime)
         {
-            var translationX = _flipX * rotateSpeedX * deltaTime;
-            _currentAngleX += translationX;
+            var angleStepX = _flipX * rotateSpeedX * deltaTime;
+            _currentAngleX += angleStepX;
             // The turn happens after the limit is passed, so the angle can exceed maxAngleX by up
             // to one frame's step.
             if (Mathf.Abs(_currentAngleX) > maxAngleX)
@@ -52,14 +52,14 @@ namespace Game.Engine
                 _flipX *= -1;
             }
             
-            var translationZ = _flipZ * rotateSpeedZ * deltaTime;
-            _currentAngleZ += translationZ;
+            var angleStepZ = _flipZ * rotateSpeedZ * deltaTime;
+            _currentAngleZ += angleStepZ;
             if (Mathf.Abs(_currentAngleZ) > maxAngleZ)
             {
                 _flipZ *= -1;
             }
-            _transform.RotateAround(_transform.position, rotateDirectionX, translationX);
-            _transform.RotateAround(_transform.position, rotateDirectionZ, translationZ);
+            _transform.RotateAround(_transform.position, rotateDirectionX, angleStepX);
+            _transform.RotateAround(_transform.position, rotateDirectionZ, angleStepZ);
         }
     }
 }
