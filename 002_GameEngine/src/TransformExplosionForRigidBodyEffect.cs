@@ -54,9 +54,9 @@ namespace Game.Engine
                 {
                     // Effects are created as children and kept hidden until the explosion, so they
                     // follow the object and are removed with it.
-                    var bomb = GameObject.Instantiate(effect, _transform.position, _transform.rotation, _transform);
-                    bomb.SetActive(false);
-                    _explosionEffects.Add(bomb);
+                    var explosionEffect = GameObject.Instantiate(effect, _transform.position, _transform.rotation, _transform);
+                    explosionEffect.SetActive(false);
+                    _explosionEffects.Add(explosionEffect);
                 }
             }
 
@@ -132,7 +132,7 @@ namespace Game.Engine
             var colliders = Physics.OverlapSphere(_transform.position, radius);
             var pushed = new HashSet<Rigidbody>();
 
-            AtomicObject ao;
+            AtomicObject atomicObject;
             foreach (var each in colliders)
             {
                 var rigidbody = each.attachedRigidbody;
@@ -155,9 +155,9 @@ namespace Game.Engine
                     
                     // The final check stops this object from triggering its own effect manager.
                     if (activateColliderEffectManager &&
-                        rigidbody.TryGetComponent(out ao) &&
-                        ao.TryGetAction("EffectManagerApplyAction", out var action) &&
-                        ao != _parentObj)
+                        rigidbody.TryGetComponent(out atomicObject) &&
+                        atomicObject.TryGetAction("EffectManagerApplyAction", out var action) &&
+                        atomicObject != _parentObj)
                     {
                         action.Invoke();
                     }
