@@ -72,7 +72,7 @@ namespace Game.Engine
                 interactLimitData.Value.offset = 0;
             });
         
-            interactAction.Compose((ao) =>
+            interactAction.Compose((interactor) =>
             {
                 if (canInteract.Invoke())
                 {
@@ -88,7 +88,7 @@ namespace Game.Engine
 
                     PassiveInteractData data = new()
                     {
-                        target = ao,
+                        target = interactor,
                         interactObjectEnum = interactObjectEnum.Value,
                         stateInt = stateInt.Value,
                         stateBool = stateBool.Value
