@@ -231,8 +231,7 @@ namespace Game.Engine
             
             // Normalising makes moveSpeed units per second. For example, 3 × 0.02 s = 0.06 units
             // this frame.
-            Vector3 moveDirection = direction.normalized * moveSpeed * deltaTime;
-            target.position += moveDirection;
+            target.position += direction.normalized * moveSpeed * deltaTime;
 
             if (canRotate)
             {

@@ -49,9 +49,7 @@ namespace Game.Engine
             // At a speed of 10 and 60 frames per second this covers about 17% of the remaining
             // angle each frame; Slerp clamps values of 1 or more to an instant snap.
             var lerpValue = _rotateSpeed.Value * deltaTime;
-            var lookRotation = Quaternion.Slerp(_rotateRotation.Value, targetRotation, lerpValue);
-            
-            _rotateRotation.Value = lookRotation;
+            _rotateRotation.Value = Quaternion.Slerp(_rotateRotation.Value, targetRotation, lerpValue);
         }
     }
 }

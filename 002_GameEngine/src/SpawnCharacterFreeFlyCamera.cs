@@ -71,8 +71,7 @@ namespace Game.Engine
             var endPoint = startPoint + transform.forward * 100f + Vector3.down;
             var direction = endPoint - startPoint;
             
-            var result = Physics.Raycast(startPoint, direction, out var hit, 100);
-            if (result)
+            if (Physics.Raycast(startPoint, direction, out var hit, 100))
             {
                 if (debugData.isDebugging)
                 {

@@ -105,8 +105,7 @@ namespace Game.Engine
 
             // Constant speed toward the point; a step larger than stoppingDistance can overshoot
             // and then move back.
-            var position = direction.normalized * moveSpeed * Time.deltaTime;
-            pushTarget.position += position;
+            pushTarget.position += direction.normalized * moveSpeed * Time.deltaTime;
         }
 
         /// <summary>
