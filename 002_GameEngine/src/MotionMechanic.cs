@@ -99,7 +99,7 @@ namespace Game.Engine
             jumpEvent.Subscribe(OnJumpEvent);
             // Pushes the current grounded state out to listeners when the component is enabled, so
             // they start in sync.
-            IsGroundChanged(outIsGrounded.Value);
+            OnGroundedChanged(outIsGrounded.Value);
         }
         
         private void OnJumpEvent(float jumpHeightValue)
@@ -122,7 +122,7 @@ namespace Game.Engine
             MoveUpdate();
         }
 
-        private void IsGroundChanged(bool isGroundedValue)
+        private void OnGroundedChanged(bool isGroundedValue)
         {
             if (isGroundedValue)
             {
@@ -154,7 +154,7 @@ namespace Game.Engine
             if (outIsGrounded.Value.Equals(isGroundedValue)) return;
             
             outIsGrounded.Value = isGroundedValue;
-            IsGroundChanged(outIsGrounded.Value);
+            OnGroundedChanged(outIsGrounded.Value);
         }
         private void CheckGroundDistance(float checkRadius, float checkHeight)
         {
