@@ -19,8 +19,8 @@ namespace Game.Engine
         {
             // True only when a target exists, exposes an IsAlive value and that value is true;
             // notApplier turns this into "no live target".
-            var result = blackboard.TryGetObject(targetSensorTargetKey, out IAtomicObject credentials) &&
-                credentials.TryGet("IsAlive", out Atomic.Elements.IAtomicValue<bool> isAlive) &&
+            var result = blackboard.TryGetObject(targetSensorTargetKey, out IAtomicObject target) &&
+                target.TryGet("IsAlive", out Atomic.Elements.IAtomicValue<bool> isAlive) &&
                 isAlive.Value;
 
             if (notApplier)
