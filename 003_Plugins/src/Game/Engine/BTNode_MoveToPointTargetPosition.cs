@@ -65,18 +65,18 @@ namespace Game.Engine
         {
             // Zeroing input on enable and disable keeps a stale direction from another node, or
             // from this one, moving the character.
-            if (!blackboard.TryGetObject(atomicCharacterKey, out AtomicCharacter characterA)) { return; }
+            if (!blackboard.TryGetObject(atomicCharacterKey, out AtomicCharacter character)) { return; }
 
-            characterA.input.inputComponent.inputMoveDirection.Value = UnityEngine.Vector3.zero;
-            characterA.input.inputComponent.inputRotateDirection.Value = UnityEngine.Vector3.zero;
+            character.input.inputComponent.inputMoveDirection.Value = UnityEngine.Vector3.zero;
+            character.input.inputComponent.inputRotateDirection.Value = UnityEngine.Vector3.zero;
         }
 
         protected override void OnDisable(IBlackboard blackboard)
         {
-            if (!blackboard.TryGetObject(atomicCharacterKey, out AtomicCharacter characterA)) { return; }
+            if (!blackboard.TryGetObject(atomicCharacterKey, out AtomicCharacter character)) { return; }
 
-            characterA.input.inputComponent.inputMoveDirection.Value = UnityEngine.Vector3.zero;
-            characterA.input.inputComponent.inputRotateDirection.Value = UnityEngine.Vector3.zero;
+            character.input.inputComponent.inputMoveDirection.Value = UnityEngine.Vector3.zero;
+            character.input.inputComponent.inputRotateDirection.Value = UnityEngine.Vector3.zero;
         }
     }
 }
