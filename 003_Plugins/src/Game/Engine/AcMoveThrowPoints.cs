@@ -48,7 +48,7 @@ namespace Game.Engine
 
         public override void OnUpdate(IBlackboard blackboard, float deltaTime)
         {
-            if (!blackboard.TryGetBool(canMoveKey, out var canValue))
+            if (!blackboard.TryGetBool(canMoveKey, out var canMoveValue))
             {
                 Debug.Log($"Key [ {canMoveKey} ] not found in [ {blackboard.GetType()} ] for [ {GetType()} ]");
                 return;
@@ -62,7 +62,7 @@ namespace Game.Engine
             
             // When movement is disallowed, both inputs are cleared so the character does not keep
             // walking on the last direction written here.
-            if (!canValue)
+            if (!canMoveValue)
             {
                 atomicCharacter.input.inputComponent.inputMoveDirection.Value = Vector3.zero;
                 
