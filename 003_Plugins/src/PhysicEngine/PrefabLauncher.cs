@@ -11,7 +11,7 @@ namespace PhysicEngine
         {
             if(Input.GetKeyDown(KeyCode.Return))
             {
-                Rigidbody ToLaunchA = Instantiate(ToLaunch, transform.position, transform.rotation) as Rigidbody;
+                Rigidbody ToLaunchA = Instantiate(ToLaunch, transform.position, transform.rotation);
                 // VelocityChange ignores mass, so each copy leaves at Force units per second; it
                 // is destroyed 8 seconds later.
                 ToLaunchA.AddForce(transform.forward * Force, ForceMode.VelocityChange);
