@@ -27,10 +27,10 @@ namespace Plugins.PhysicEngine
 
         public void Enable()
         {
-            colliderOnEnter.Subscribe(ColliderDispatcherComponentOnOnEnter);
+            colliderOnEnter.Subscribe(OnColliderEnter);
         }
 
-        private void ColliderDispatcherComponentOnOnEnter(Collision other)
+        private void OnColliderEnter(Collision other)
         {
             if (other.gameObject.TryGetComponent<IAtomicObject>(out var atomicObject))
             {
@@ -53,7 +53,7 @@ namespace Plugins.PhysicEngine
 
         public void Disable()
         {
-            colliderOnEnter.Unsubscribe(ColliderDispatcherComponentOnOnEnter);
+            colliderOnEnter.Unsubscribe(OnColliderEnter);
         }
     }
 }
