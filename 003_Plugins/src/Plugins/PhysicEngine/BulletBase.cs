@@ -38,8 +38,7 @@ namespace Plugins.PhysicEngine
             
             _bulletCollisionMechanic = new BulletCollisionMechanic(collisionEnter, bulletConfig.damage.AsValue(), deathEvent);
             _bulletLifetimeMechanic = new BulletLifetimeMechanic(lifeTime, deathEvent);
-            var gameObject = transformComponent.transform.gameObject;
-            _bulletDeathMechanic = new BulletDeathMechanic(gameObject, deathEvent);
+            _bulletDeathMechanic = new BulletDeathMechanic(transformComponent.transform.gameObject, deathEvent);
 
             base.Compose();
         }
