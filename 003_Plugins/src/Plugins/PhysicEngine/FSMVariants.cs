@@ -15,14 +15,14 @@ namespace Plugins.PhysicEngine
         public static void InitStates(Dictionary<FsmStateEnum, BaseFsmState> dictionary, AtomicCharacterFsm fsm, AtomicCharacterCore core, AtomicCharacterAnim anim)
         {
             // Every state starts with hash -1 until a ReMap call assigns real animator states.
-            dictionary.TryAdd(FsmStateEnum.NoneState, new DefaultNoneState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.CrouchState, new DefaultCrouchState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.WalkState, new DefaultWalkState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.RunState, new DefaultRunState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.SprintState, new DefaultSprintState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.JumpState, new DefaultJumpState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.AirState, new DefaultAirState(fsm, core, anim, -1));
-            dictionary.TryAdd(FsmStateEnum.DeathState, new DefaultDeathState(fsm, core, anim, -1));
+            dictionary.TryAdd(FsmStateEnum.NoneState, new DefaultNoneState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.CrouchState, new DefaultCrouchState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.WalkState, new DefaultWalkState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.RunState, new DefaultRunState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.SprintState, new DefaultSprintState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.JumpState, new DefaultJumpState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.AirState, new DefaultAirState(fsm, core, anim, AnimatorAPI.None));
+            dictionary.TryAdd(FsmStateEnum.DeathState, new DefaultDeathState(fsm, core, anim, AnimatorAPI.None));
         }
 
         #region Remap
